@@ -1,0 +1,110 @@
+// Stand-in for the Unity player: builds the named scene in code (Scenes.cs), runs its frames
+// and reads typed commands from standard input until "quit" or the end of input.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Player
+{
+    static readonly string[] Levels = { "Lobby", "Game" };
+
+    public static void Main(string[] args)
+    {
+        Load(args.Length > 0 ? args[0] : "Lobby", args.Skip(1).ToArray());
+        string line;
+        while ((line = Console.In.ReadLine()) != null && line.Trim() != "quit")
+            Do(line);
+        //NETDISCONNECT
+    }
+
+    /// <summary>Clears everything and builds the scene, then runs its first frame.</summary>
+    public static void Load(string scene, params string[] args)
+    {
+        Loop.Clear(true);
+        Resources.Clear();
+        Application.SceneLoader = Build;
+        Scenes.Arguments = args;
+        int level = Array.IndexOf(Levels, scene);
+        if (level >= 0) Application.LoadLevel(level);
+        else Build(scene);
+    }
+
+    static void Build(int level) { Build(Levels[level]); }
+
+    static void Build(string scene)
+    {
+        Application.loadedLevelName = scene;
+        Loop.Building = true;
+        typeof(Scenes).GetMethod(scene).Invoke(null, null);
+        Loop.Frame();
+    }
+
+    /// <summary>Carries out one typed command, then runs a frame.</summary>
+    public static void Do(string line)
+    {
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "wait":
+                Loop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                return;
+            case "mouse":
+                Input.Mouse(words[1] == "down", Number(words[2]), Number(words[3]));
+                break;
+            case "drag":
+                Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])), false);
+                break;
+            case "enddrag":
+                Drag(Find(words[1]), Vector2.zero, true);
+                break;
+            case "show":
+                Show(Find(words[1]));
+                return;
+            default:
+                GameObject target = Find(words[0]);
+                if (target == null) break;
+                if (words.Length < 2) { Debug.Log("Say what " + words[0] + " should do"); return; }
+                target.SendMessage(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null);
+                break;
+        }
+        Loop.Frame();
+    }
+
+    static float Number(string word) { return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture); }
+
+    static GameObject Find(string name)
+    {
+        GameObject go = GameObject.Find(name) ?? GameObject.Live.FirstOrDefault(g => g.name == name);
+        if (go == null) Debug.Log("No object " + name);
+        return go;
+    }
+
+    static Vector2 dragPosition;
+    static GameObject dragged;
+
+    static void Drag(GameObject go, Vector2 delta, bool end)
+    {
+        if (go == null) return;
+        if (dragged != go) { dragged = go; dragPosition = go.transform.position; }
+        dragPosition += delta;
+        var data = new PointerEventData { position = dragPosition, delta = delta, pointerDrag = go };
+        if (end)
+        {
+            foreach (var h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+            dragged = null;
+        }
+        else foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(data);
+    }
+
+    static void Show(GameObject go)
+    {
+        if (go == null) return;
+        Text text = go.GetComponentInChildren<Text>();
+        Debug.Log(go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position
+            + ", scale " + go.transform.localScale + (text != null ? ", text \"" + text.text + "\"" : ""));
+    }
+}
