@@ -17,7 +17,7 @@ public static class Player
         string line;
         while ((line = Console.In.ReadLine()) != null && line.Trim() != "quit")
             Do(line);
-        //NETDISCONNECT
+        Network.Disconnect();
     }
 
     /// <summary>Clears everything and builds the scene, then runs its first frame.</summary>

@@ -75,14 +75,13 @@ namespace UnityEngine
         public static void Frame()
         {
             Building = false;
-            foreach (var c in pending.ToArray())
+            pending.RemoveAll(c => c.destroyed || !(c is MonoBehaviour));
+            foreach (MonoBehaviour mb in pending.ToArray())
+                if (mb.gameObject.activeInHierarchy) Awake(mb);
+            foreach (MonoBehaviour mb in pending.ToArray())
             {
-                if (c.destroyed) { pending.Remove(c); continue; }
-                if (!c.gameObject.activeInHierarchy) continue;
-                if (!(c is MonoBehaviour mb)) { pending.Remove(c); continue; }
-                Awake(mb);
-                if (!mb.enabled) continue;
-                pending.Remove(c);
+                if (mb.destroyed || !mb.gameObject.activeInHierarchy || !mb.enabled) continue;
+                pending.Remove(mb);
                 mb.started = true;
                 Call(mb, "Start");
             }
