@@ -10,11 +10,11 @@ public partial class LobbyShop : MonoBehaviour {
 
     public void PrevSkin() {
         if (TempSkin == PlayerSkin.Ranger)
-            TempSkin = PlayerSkin.SoldierGirl;
-        else if (TempSkin == PlayerSkin.SoldierGirl)
             TempSkin = PlayerSkin.Soldier;
-        else if (TempSkin == PlayerSkin.Sniper)
+        else if (TempSkin == PlayerSkin.SoldierGirl)
             TempSkin = PlayerSkin.Ranger;
+        else if (TempSkin == PlayerSkin.Sniper)
+            TempSkin = PlayerSkin.SoldierGirl;
         else if (TempSkin == PlayerSkin.Specnaz)
             TempSkin = PlayerSkin.Sniper;
         else if (TempSkin == PlayerSkin.Pool)

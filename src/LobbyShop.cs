@@ -7,6 +7,55 @@ using System;
 
 public partial class LobbyShop : MonoBehaviour
 {
+    public static LobbyShop Instance;
+
+    public GameObject ShopPanel;
+    public GameObject CategoryButtons;
+    public GameObject ShopByPanel;
+    public GameObject ShopUpgradePanel;
+    public GameObject SelectButton;
+    public GameObject UnSelectButton;
+    public GameObject NextButton;
+    public GameObject PrevButton;
+    public GameObject GetMoreCoinsWindow;
+
+    public GameObject AK47ShopModel, AKSUShopModel, M14ShopModel, MP5ShopModel, UZIShopModel;
+    public GameObject AK47ModShopModel, M14ModShopModel, MP5ModShopModel, UZIModShopModel;
+    public GameObject SniperShopModel, SWDShopModel, ShotgunShopModel, ShotgunBlokyShopModel;
+    public GameObject GrenadeShopModel, BazookaShopModel;
+    public GameObject BerettaShopModel, GlokShopModel, DesertEagleShopModel;
+    public GameObject KnifeShopModel, KarambitShopModel, HatchetShopModel, KatanaShopModel;
+
+    public GameObject PlayerSkinPanel;
+    public GameObject PlayerTerror;
+    public GameObject PlayerContra;
+    public SkinnedMeshRenderer MainMenuSkin;
+    public SkinnedMeshRenderer SkinContra;
+    public SkinnedMeshRenderer SkinTerror;
+    public Text PlayerSkinName;
+    public GameObject BySkinButton;
+    public GameObject SelectSkinButton;
+    public GameObject UnSelectSkinButton;
+    public PlayerSkin TempSkin;
+
+    public Text RewardedVideoInactive;
+    public GameObject RewardedVideoActive;
+    public Text RewardedVideoAvalTimer;
+    public Text RewardedVideoAvalTimer2;
+    public GameObject RewarderVideoAvalCoin;
+    public GameObject RewarderVideoAvalButton;
+    public GameObject RewarderVideoAvalButton2;
+    public GameObject GoldRevenueGO;
+    public int TimerRewardVideo;
+    public float InternalTimerRewardVideo;
+
+    Vector2 firstPressPos;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
     public void NextItemShop()//следующий предмет на витрине
     {
         if (ShopInterface.SelectedCategory == ShopCategory.Primary)
@@ -470,6 +519,102 @@ public partial class LobbyShop : MonoBehaviour
 
     public void UnSelectItem()
     {
+        ShopEntry(ShopInterface.SelectedItem).Selected = false;
+        SelectButton.SetActive(true);
+        UnSelectButton.SetActive(false);
+        StartCoroutine(LogIn.Instance.SetActiveWeapoonUserData());
+    }
+
+    public void CalculatePriceAndAbility()
+    {
+        bool selected = ShopEntry(ShopInterface.SelectedItem).Selected;
+        SelectButton.SetActive(!selected);
+        UnSelectButton.SetActive(selected);
+    }
+
+    public void FillWeapoonParameters()
+    {
+        CloseAllOpenShopWeapoons();
+        ShopModel(ShopInterface.SelectedItem).SetActive(true);
+    }
+
+    LobbyItem ShopEntry(ShopItem Item)
+    {
+        switch (Item)
+        {
+            case ShopItem.MP5: return LobbyInventory.MP5Shop;
+            case ShopItem.Ak47: return LobbyInventory.AK47Shop;
+            case ShopItem.M14: return LobbyInventory.M14Shop;
+            case ShopItem.UZI: return LobbyInventory.UZIShop;
+            case ShopItem.Shotgun: return LobbyInventory.ShotgunShop;
+            case ShopItem.ShotgunBloky: return LobbyInventory.ShotgunBlokyShop;
+            case ShopItem.Sniper: return LobbyInventory.SniperShop;
+            case ShopItem.MP5Mod: return LobbyInventory.MP5ModShop;
+            case ShopItem.UZIMod: return LobbyInventory.UZIModShop;
+            case ShopItem.AK47Mod: return LobbyInventory.AK47ModShop;
+            case ShopItem.AKSU: return LobbyInventory.AKSUShop;
+            case ShopItem.M14Mod: return LobbyInventory.M14ModShop;
+            case ShopItem.SWD: return LobbyInventory.SWDShop;
+            case ShopItem.Glok: return LobbyInventory.GlokShop;
+            case ShopItem.Beretta: return LobbyInventory.BerettaShop;
+            case ShopItem.DesertEagle: return LobbyInventory.DesertEagleShop;
+            case ShopItem.Knife: return LobbyInventory.KnifeShop;
+            case ShopItem.Karambit: return LobbyInventory.KarambitShop;
+            case ShopItem.Hatchet: return LobbyInventory.HatchetShop;
+            case ShopItem.Katana: return LobbyInventory.KatanaShop;
+            case ShopItem.Grenade: return LobbyInventory.GrenadeShop;
+            default: return LobbyInventory.BazookaShop;
+        }
+    }
+
+    GameObject ShopModel(ShopItem Item)
+    {
+        switch (Item)
+        {
+            case ShopItem.MP5: return MP5ShopModel;
+            case ShopItem.Ak47: return AK47ShopModel;
+            case ShopItem.M14: return M14ShopModel;
+            case ShopItem.UZI: return UZIShopModel;
+            case ShopItem.Shotgun: return ShotgunShopModel;
+            case ShopItem.ShotgunBloky: return ShotgunBlokyShopModel;
+            case ShopItem.Sniper: return SniperShopModel;
+            case ShopItem.MP5Mod: return MP5ModShopModel;
+            case ShopItem.UZIMod: return UZIModShopModel;
+            case ShopItem.AK47Mod: return AK47ModShopModel;
+            case ShopItem.AKSU: return AKSUShopModel;
+            case ShopItem.M14Mod: return M14ModShopModel;
+            case ShopItem.SWD: return SWDShopModel;
+            case ShopItem.Glok: return GlokShopModel;
+            case ShopItem.Beretta: return BerettaShopModel;
+            case ShopItem.DesertEagle: return DesertEagleShopModel;
+            case ShopItem.Knife: return KnifeShopModel;
+            case ShopItem.Karambit: return KarambitShopModel;
+            case ShopItem.Hatchet: return HatchetShopModel;
+            case ShopItem.Katana: return KatanaShopModel;
+            case ShopItem.Grenade: return GrenadeShopModel;
+            default: return BazookaShopModel;
+        }
+    }
+
+    public void HideCategoryWeapoons()
+    {
+        CategoryButtons.SetActive(false);
+    }
+
+    public void OpenShopButton()
+    {
+        ShopPanel.SetActive(true);
+        CategoryButtons.SetActive(true);
+        ShopInterface.SelectedCategory = ShopCategory.PLAYER;
+        Options.Instance.OptionsButton.SetActive(false);
+        PLobby.Instance.ServersOrStorePanel.SetActive(false);
+        PLobby.Instance.BackButton.SetActive(true);
+    }
+
+    public void CloseShop()
+    {
+        CloseWeapoonsInterface();
+        ShopPanel.SetActive(false);
     }
 
     public void ShowPrevNextButtons()
@@ -667,6 +812,7 @@ public partial class LobbyShop : MonoBehaviour
         RewardedVideoInactive.gameObject.SetActive(true);
         RewardedVideoActive.SetActive(false);
         TimerRewardVideo = 30;
+        InternalTimerRewardVideo = Time.time + 1.0f;
 
         if (GameInfo.Lang == "RU")
         {

@@ -174,7 +174,7 @@ public class Options : MonoBehaviour {
         // with the statistics and coins windows at zero scale.
         InitOptions();
 
-        if (LobbyShop.ShopInterface.SelectedCategory == LobbyShop.eCategory.PLAYER)
+        if (LobbyShop.ShopInterface.SelectedCategory == ShopCategory.PLAYER)
         {
             if (MainPanel.Instance.StatisticPanel.transform.localScale.x == 0f)
             {

@@ -1,8 +1,10 @@
 // Stand-in for the Unity player: builds the named scene in code (Scenes.cs), runs its frames
 // and reads typed commands from standard input until "quit" or the end of input.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,9 +16,24 @@ public static class Player
     public static void Main(string[] args)
     {
         Load(args.Length > 0 ? args[0] : "Lobby", args.Skip(1).ToArray());
-        string line;
-        while ((line = Console.In.ReadLine()) != null && line.Trim() != "quit")
-            Do(line);
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string typed;
+            while ((typed = Console.In.ReadLine()) != null) lines.Add(typed);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+        // Between typed lines the world stands still, but for a network game, which goes on in time.
+        while (true)
+        {
+            if (lines.TryTake(out string line, Network.isServer || Network.isClient ? (int)(Loop.Step * 1000) : -1))
+            {
+                if (line.Trim() == "quit") break;
+                Do(line);
+            }
+            else if (lines.IsCompleted) break;
+            else Loop.Frame();
+        }
         Network.Disconnect();
     }
 

@@ -117,11 +117,19 @@ namespace UnityEngine
             Time.time += Step;
         }
 
-        /// <summary>Runs frames for that much game time.</summary>
+        /// <summary>Runs frames for that much game time; while the network is up, at the
+        /// pace of the clock, so that messages have time to come.</summary>
         public static void Run(float seconds)
         {
             float end = Time.time + seconds - Step / 2;
-            do Frame(); while (Time.time < end);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int frames = 1; ; frames++)
+            {
+                Frame();
+                if (Time.time >= end) break;
+                if (Network.isServer || Network.isClient)
+                    System.Threading.Thread.Sleep(Math.Max(0, (int)(frames * Step * 1000 - clock.ElapsedMilliseconds)));
+            }
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()

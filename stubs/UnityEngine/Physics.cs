@@ -126,13 +126,24 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
+        Vector3[] boundedVertices;
+        Bounds localBounds;
 
+        /// <summary>The world box around the mesh's local bounds, which are kept while its vertices stay.</summary>
         public override Bounds bounds
         {
             get
             {
                 if (sharedMesh == null || sharedMesh.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
-                var points = sharedMesh.vertices.Select(v => transform.TransformPoint(v)).ToArray();
+                if (boundedVertices != sharedMesh.vertices)
+                {
+                    boundedVertices = sharedMesh.vertices;
+                    localBounds = new Bounds { min = boundedVertices.Aggregate(Vector3.Min), max = boundedVertices.Aggregate(Vector3.Max) };
+                }
+                var points = new Vector3[8];
+                for (int i = 0; i < 8; i++)
+                    points[i] = transform.TransformPoint(new Vector3((i & 1) == 0 ? localBounds.min.x : localBounds.max.x,
+                        (i & 2) == 0 ? localBounds.min.y : localBounds.max.y, (i & 4) == 0 ? localBounds.min.z : localBounds.max.z));
                 return new Bounds { min = points.Aggregate(Vector3.Min), max = points.Aggregate(Vector3.Max) };
             }
         }
@@ -187,12 +198,29 @@ namespace UnityEngine
             {
                 if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c is BoxCollider box && box.Contains(ray.origin)) continue;
+                if (!RayMeetsBox(ray, c.bounds, maxDistance)) continue;
                 if (!c.Raycast(ray, out RaycastHit hit, maxDistance)) continue;
                 if (found && hit.distance >= hitInfo.distance) continue;
                 hitInfo = hit;
                 found = true;
             }
             return found;
+        }
+
+        /// <summary>Whether the ray meets the box within maxDistance: a cheap test before the triangles.</summary>
+        static bool RayMeetsBox(Ray ray, Bounds b, float maxDistance)
+        {
+            float near = 0, far = maxDistance;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i];
+                if (Mathf.Abs(d) < 1e-8f) { if (o < b.min[i] - 1e-4f || o > b.max[i] + 1e-4f) return false; continue; }
+                float t1 = (b.min[i] - 1e-4f - o) / d, t2 = (b.max[i] + 1e-4f - o) / d;
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+                if (near > far) return false;
+            }
+            return true;
         }
 
         /// <summary>Sends trigger enter, stay and exit between overlapping colliders where one is a trigger.</summary>

@@ -1,0 +1,11 @@
+public enum PlayerSkin
+{
+    Soldier,
+    Ranger,
+    SoldierGirl,
+    Sniper,
+    Specnaz,
+    Pool,
+    Mortal,
+    Anime
+}

@@ -1,0 +1,26 @@
+public enum ShopItem
+{
+    None,
+    MP5,
+    Ak47,
+    M14,
+    UZI,
+    Shotgun,
+    ShotgunBloky,
+    Sniper,
+    MP5Mod,
+    UZIMod,
+    AK47Mod,
+    AKSU,
+    M14Mod,
+    SWD,
+    Glok,
+    Beretta,
+    DesertEagle,
+    Knife,
+    Karambit,
+    Hatchet,
+    Katana,
+    Grenade,
+    Bazooka
+}
