@@ -28,7 +28,7 @@ public class CameraEventsSender : MonoBehaviour {
 	
 	}
 	public void Update() {
-		if (PlayerAnimation.Instance.EmptyHandGO.activeSelf || GameInfo.GameMode == "Builder")
+		if (PlayerAnim.Instance.EmptyHandGO.activeSelf || GameInfo.GameMode == "Builder")
             CameraLookEvents();
 
         GameUI.Instance.ShowEnemy();
@@ -154,7 +154,7 @@ public class CameraEventsSender : MonoBehaviour {
             if (Vector3.Distance(raycast.chunk.VoxelIndexToPosition(raycast.index), Camera.main.transform.position) <= 1.8F)
                 return;
 
-            PlayerAnimation.Instance.EmptyHandGO.GetComponent<Animator>().SetTrigger("Fire");
+            PlayerAnim.Instance.EmptyHandGO.GetComponent<Animator>().SetTrigger("Fire");
 
             Invoke("BuildItself", 0.3f);
           
@@ -221,7 +221,7 @@ public class CameraEventsSender : MonoBehaviour {
             StartRaycast = raycast;
 
 
-            if (PlayerAnimation.Instance.EmptyHandGO.activeSelf)
+            if (PlayerAnim.Instance.EmptyHandGO.activeSelf)
             {
                 SelectBlock = Instantiate(SelectBlockPrefab);
 
@@ -237,13 +237,13 @@ public class CameraEventsSender : MonoBehaviour {
     {
         if (EndRaycast != null && StartRaycast != null)
         {
-            if (PlayerAnimation.Instance.EmptyHandGO.activeSelf)
+            if (PlayerAnim.Instance.EmptyHandGO.activeSelf)
             {
                 GlobalVoxelEvents.OnMouseUp(1, StartRaycast, EndRaycast);
 
 
             }
-            else if (PlayerAnimation.Instance.HatchetGO.activeSelf)
+            else if (PlayerAnim.Instance.HatchetGO.activeSelf)
             {
                 GlobalVoxelEvents.OnMouseUp(2, StartRaycast, EndRaycast);
 
@@ -253,11 +253,11 @@ public class CameraEventsSender : MonoBehaviour {
             EndRaycast = null;
 
         }        
-        else if (PlayerAnimation.Instance.EmptyHandGO.activeSelf && raycast != null)
+        else if (PlayerAnim.Instance.EmptyHandGO.activeSelf && raycast != null)
         {
             GlobalVoxelEvents.OnMouseDown(1, raycast);
         }
-        else if (PlayerAnimation.Instance.HatchetGO.activeSelf && raycast != null)
+        else if (PlayerAnim.Instance.HatchetGO.activeSelf && raycast != null)
         {
             GlobalVoxelEvents.KnifeHatchetKatana(raycast);
         }
@@ -285,7 +285,7 @@ public class CameraEventsSender : MonoBehaviour {
                     SelectBlock.transform.position = (startPos + endPos) / 2;
 
 
-                    if (PlayerAnimation.Instance.HatchetGO.activeSelf)
+                    if (PlayerAnim.Instance.HatchetGO.activeSelf)
                     {
                         startPos = Engine.VoxelInfoToPosition(StartRaycast) + new Vector3(0, -1f, 0);
                         endPos = Engine.VoxelInfoToPosition(EndRaycast) + new Vector3(0, -1f, 0);
@@ -368,7 +368,7 @@ public class CameraEventsSender : MonoBehaviour {
         }
         
 
-        if (bLookingAtVoxel && PlayerAnimation.Instance.EmptyHandGO.activeSelf)
+        if (bLookingAtVoxel && PlayerAnim.Instance.EmptyHandGO.activeSelf)
             {
                 if (!isBuildingBridge)
                 {

@@ -200,6 +200,7 @@ public class CloudServer : MonoBehaviour {
 	public void SaveToCloudItself(NetworkPlayer sender,string username,byte[] AllItems)
 	{
 		Debug.LogError ("Save info " + username + " to DISK");
+		Directory.CreateDirectory (Application.persistentDataPath + "/Users/");
 
 		Hashtable Data = new Hashtable ();
 		Data.Clear ();
@@ -211,7 +212,7 @@ public class CloudServer : MonoBehaviour {
 	[RPC]
 	public void LoadFromCloudItself(NetworkPlayer sender,string username,byte[] AllItems)
 	{
-		
+		Directory.CreateDirectory (Application.persistentDataPath + "/Users/");
 		Hashtable Data = BinarySaver.Load (Application.persistentDataPath + "/Users/" + username + "_I") as Hashtable;
 		if (Data == null) {
 			Hashtable Data1 = new Hashtable ();

@@ -15,6 +15,7 @@ public class Engine : MonoBehaviour {
     public static float TextureUnit = 0.125f;
 
     public static Engine Instance;
+    public static BlokyClient BlokyNetwork; // the client of the server in play
 
     public GameObject[] lBlocks;
 

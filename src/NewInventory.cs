@@ -791,21 +791,21 @@ public class NewInventory : MonoBehaviour
 	{
 		if(GameInfo.PlayerID == "Terror")
 		{
-			PlayerAnimation.Instance.BlockRed.SetActive (true);
+			PlayerAnim.Instance.BlockRed.SetActive (true);
 		}else
 		{
-			PlayerAnimation.Instance.BlockBlue.SetActive (true);
+			PlayerAnim.Instance.BlockBlue.SetActive (true);
 		}
 		PlayerControl.Instance.Range = 25f;
 		PhotonServer.Instance.SendAnimationToAllEnemies("EmptyHand");
-		PlayerAnimation.Instance.EmptyHandGO.gameObject.SetActive(true);
-		ReloadButton.Instance.UpdateClip();
+		PlayerAnim.Instance.EmptyHandGO.gameObject.SetActive(true);
+		PlayerAnim.Instance.UpdateClip();
 	}
 	public void ChangeItem(string item)
 	{
 		// Switches to the block only if the hand is not already empty and the player holds block
 		// 28 or 33.
-		if(!PlayerAnimation.Instance.EmptyHandGO.activeSelf)
+		if(!PlayerAnim.Instance.EmptyHandGO.activeSelf)
 		{
 			if(Instance.GetQantityItems(33) > 0 || Instance.GetQantityItems(28) > 0)
 			{
@@ -816,9 +816,9 @@ public class NewInventory : MonoBehaviour
 				// Invoke calls by method name after 0.8 seconds, so renaming GetBlockInHand
 				// silently stops the switch.
 				Invoke ("GetBlockInHand", 0.8f);
-				ReloadButton.Instance.SaveAmmo();
-				PlayerAnimation.Instance.HideSelectedWeapoons();
-				PlayerAnimation.Instance.DisableSelectedWeapoon();
+				PlayerAnim.Instance.SaveAmmo();
+				PlayerAnim.Instance.HideSelectedWeapoons();
+				PlayerAnim.Instance.DisableSelectedWeapoon();
 			}
 		}
 		// An unknown name leaves SelectedItem unchanged. The chosen id is then used as an index
@@ -962,24 +962,24 @@ public class NewInventory : MonoBehaviour
 		// Ids of 100 and above use texture entry 2 and lower ids use entry 0. The red block shifts
 		// y by one TextureUnit and the blue block by two. With VTexture (3, 4) and a TextureUnit
 		// of 0.0625, red gets (0.1875, 0.3125) and blue gets (0.1875, 0.375).
-		if(PlayerAnimation.Instance.BlockRed.activeSelf)
+		if(PlayerAnim.Instance.BlockRed.activeSelf)
 		{
 			if(SelectedItem >= 100)
 			{
-				PlayerAnimation.Instance.BlockRed.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[2].x * Engine.TextureUnit, 
+				PlayerAnim.Instance.BlockRed.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[2].x * Engine.TextureUnit, 
 																	  	  Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[2].y * Engine.TextureUnit + Engine.TextureUnit));
 			}else
-			PlayerAnimation.Instance.BlockRed.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[0].x * Engine.TextureUnit, 
+			PlayerAnim.Instance.BlockRed.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[0].x * Engine.TextureUnit, 
 																	  	   Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[0].y * Engine.TextureUnit + Engine.TextureUnit));
 		}else
-		if(PlayerAnimation.Instance.BlockBlue.activeSelf)
+		if(PlayerAnim.Instance.BlockBlue.activeSelf)
 		{
 			if(SelectedItem >= 100)
 			{
-				PlayerAnimation.Instance.BlockBlue.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[2].x * Engine.TextureUnit, 
+				PlayerAnim.Instance.BlockBlue.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[2].x * Engine.TextureUnit, 
 																	  	  Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[2].y * Engine.TextureUnit + (2 * Engine.TextureUnit)));
 			}else
-			PlayerAnimation.Instance.BlockBlue.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[0].x * Engine.TextureUnit, 
+			PlayerAnim.Instance.BlockBlue.GetComponent<SkinnedMeshRenderer>().material.SetTextureOffset ("_MainTex", new Vector2(Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[0].x * Engine.TextureUnit, 
 																	   Engine.Instance.lBlocks[SelectedItem].GetComponent<Voxel>().VTexture[0].y * Engine.TextureUnit + (2 * Engine.TextureUnit)));
 		}
 	}

@@ -161,7 +161,6 @@ public class PlayerAnim : MonoBehaviour
 		// without a null check.
 		SniperZoomButton.SetActive(false);
 		SniperCrossHair.SetActive(false);
-		UpdateClip();
 		if (ReloadPistol)
 			ReloadPistol.Play();
 		if (ReloadRifle)
@@ -216,6 +215,7 @@ public class PlayerAnim : MonoBehaviour
 			Bazooka.SetActive(false);
 		if (Katana)
 			Katana.SetActive(false);
+		UpdateClip();
 		// Instance is set only after every model is hidden.
 		Instance = this;
 		// A bullet and a flash are spawned once and destroyed after 0.2 and 0.3 s.
@@ -795,5 +795,105 @@ public class PlayerAnim : MonoBehaviour
 					Camera.main.transform.forward * 30
 				);
 		}
+	}
+	/// <summary>
+	/// Hides every weapon model, zoom first dropped.
+	/// </summary>
+	public void HideSelectedWeapoons()
+	{
+		ClearSniperCross();
+		GameObject[] weapoons = { PistolGO, PistolGlokGO, PistolDEGO, RifleGO, M14GO, ShotgunGO, ShotgunBlokyGO, SniperGO, MP5GO, HatchetGO, NewHatchetGO, GrenadeGO, UZIGO, Bazooka, Katana };
+		foreach (GameObject weapoon in weapoons)
+		{
+			if (weapoon)
+				weapoon.SetActive(false);
+		}
+	}
+	/// <summary>
+	/// The held weapon no longer reaches anything and the zoom button goes.
+	/// </summary>
+	public void DisableSelectedWeapoon()
+	{
+		NowRange = 0;
+		SniperZoomButton.SetActive(false);
+	}
+	/// <summary>
+	/// The ammo lives in LobbyInventory; saving the game keeps it, as Reload does.
+	/// </summary>
+	public void SaveAmmo()
+	{
+		EngineGO.GetComponent<Inventory>().SaveGameToServer();
+	}
+	/// <summary>
+	/// Fires the held weapon along the camera's forward and returns its damage, with the name
+	/// CameraEventsSenderOld.Shoot tests for and its range in NowRange. Returns 0 when nothing
+	/// fires: no weapon held, the clip empty (EmptyMagazine plays) or TimeForShoot not yet past.
+	/// </summary>
+	public float Fire(out Ray ray, out string weapon)
+	{
+		ray = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
+		weapon = "Rifle";
+		if (RifleGO.activeSelf)
+			return Shot(RifleGO, LobbyInventory.AK47Shop, RifleCartrige, RifleRange, 25, 0.1f);
+		if (M14GO.activeSelf)
+			return Shot(M14GO, LobbyInventory.M14Shop, RifleCartrige, RifleRange, 35, 0.25f);
+		if (MP5GO.activeSelf)
+			return Shot(MP5GO, LobbyInventory.MP5Shop, PistolCartrige, Mp5Range, 20, 0.1f);
+		if (UZIGO.activeSelf)
+			return Shot(UZIGO, LobbyInventory.UZIShop, PistolCartrige, Mp5Range, 15, 0.07f);
+		if (PistolGO.activeSelf)
+			return Shot(PistolGO, LobbyInventory.BerettaShop, PistolCartrige, PistolRange, 20, 0.3f);
+		if (PistolGlokGO.activeSelf)
+			return Shot(PistolGlokGO, LobbyInventory.GlokShop, PistolCartrige, PistolRange, 18, 0.25f);
+		weapon = "DesertEagle";
+		if (PistolDEGO.activeSelf)
+			return Shot(PistolDEGO, LobbyInventory.DesertEagleShop, PistolCartrige, PistolRange, 45, 0.5f);
+		weapon = "Sniper";
+		if (SniperGO.activeSelf)
+			return Shot(SniperGO, LobbyInventory.SniperShop, RifleCartrige, SniperRange, 90, 1.2f);
+		weapon = "Shotgun";
+		if (ShotgunGO.activeSelf)
+			return Shot(ShotgunGO, LobbyInventory.ShotgunShop, ShotgunCartrige, ShotgunRange, 60, 0.9f);
+		weapon = "Spas";
+		if (ShotgunBlokyGO.activeSelf)
+			return Shot(ShotgunBlokyGO, LobbyInventory.ShotgunBlokyShop, ShotgunCartrige, ShotgunRange, 50, 0.7f);
+		weapon = "Knife";
+		if (HatchetGO.activeSelf)
+			return Shot(HatchetGO, null, null, HatchetRange, 35, 0.5f);
+		weapon = "Hatchet";
+		if (NewHatchetGO.activeSelf)
+			return Shot(NewHatchetGO, null, null, HatchetRange, 50, 0.6f);
+		weapon = "Katana";
+		if (Katana.activeSelf)
+			return Shot(Katana, null, null, HatchetRange, 60, 0.6f);
+		weapon = string.Empty;
+		return 0;
+	}
+	/// <summary>
+	/// One shot of a model: a gun (clip not null) spends a round and throws a flash and a
+	/// cartridge; then the next shot waits rate seconds.
+	/// </summary>
+	float Shot(GameObject model, LobbyItem clip, ParticleSystem cartrige, float range, float damage, float rate)
+	{
+		if (Time.time < TimeForShoot)
+			return 0;
+		if (clip != null && clip.Ammo == 0)
+		{
+			EmptyMagazine.Play();
+			return 0;
+		}
+		TimeForShoot = Time.time + rate;
+		NowRange = range;
+		model.GetComponent<Animator>().SetTrigger("Fire");
+		model.GetComponent<AudioSource>().Play();
+		if (clip != null)
+		{
+			clip.Ammo--;
+			UpdateClip();
+			cartrige.Play();
+			GameObject FlashInst = Instantiate(Flashes[Random.Range(1, 3)], model.transform.position, model.transform.rotation) as GameObject;
+			Destroy(FlashInst, 0.3f);
+		}
+		return damage;
 	}
 }

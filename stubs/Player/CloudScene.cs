@@ -9,7 +9,7 @@ public static partial class Scenes
         var init = Make("InitCloud", typeof(InitCloud)).GetComponent<InitCloud>();
         init.Port = CloudPort();
         init.MaxConnections = 32;
-        init.CloudNetworkPrefab = Prefab("CloudNetwork", typeof(NetworkView));
+        init.CloudNetworkPrefab = Prefab("CloudNetwork", typeof(NetworkView), typeof(CloudServer));
     }
 
     /// <summary>The cloud server's port: CLOUD_PORT, else 25000.</summary>

@@ -113,22 +113,9 @@ namespace UnityEngine
             AppDomain.CurrentDomain.ProcessExit += (s, e) => Shut();
         }
 
-        public static string incomingPassword { get; set; } = "";
         public static bool isServer { get { return serving; } }
         public static bool isClient { get { return connected; } }
         public static NetworkPlayer player { get { return new NetworkPlayer(me); } }
-
-        public static NetworkPlayer[] connections
-        {
-            get
-            {
-                lock (gate)
-                {
-                    if (connected) return new[] { new NetworkPlayer(0) };
-                    return clients.Values.Where(c => c.announced).Select(c => new NetworkPlayer(c.id)).ToArray();
-                }
-            }
-        }
 
         public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
         {
@@ -316,7 +303,6 @@ namespace UnityEngine
                         lock (gate)
                         {
                             if (s != session) refusal = NetworkConnectionError.ConnectionFailed;
-                            else if (incomingPassword != "" && password != incomingPassword) refusal = NetworkConnectionError.InvalidPassword;
                             else if (clients.Count >= maxConnections) refusal = NetworkConnectionError.TooManyConnectedPlayers;
                             else { p.id = nextId++; clients[p.id] = p; }
                         }
