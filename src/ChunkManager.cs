@@ -45,6 +45,8 @@ public static class ChunkManager {
         go.tag = "Chunk";
         go.layer = LayerMask.NameToLayer("Chunk");
         go.transform.position = new Vector3(x, y, z) * Chunk.SideLength;
+        // the chunks show the texture chosen in the lobby's options
+        go.GetComponent<MeshRenderer>().material = new Material("Chunk") { mainTexture = GameInfo.Instance.ChunkTexture };
         Chunk chunk = go.GetComponent<Chunk>();
         chunk.ChunkIndex = new Index(x, y, z);
         chunks[(x, y, z)] = chunk;

@@ -51,7 +51,9 @@ public class GameTests
     public void StartSpawnsWorldShowsHudAndLoadsLocalSave()
     {
         Game();
-        Assert.Equal(2, Engine.VoxelRaycast(new Vector3(0, 30, 0), Vector3.down, 50).GetVoxel());
+        var ground = Engine.VoxelRaycast(new Vector3(0, 30, 0), Vector3.down, 50);
+        Assert.Equal(2, ground.GetVoxel());
+        Assert.Same(GameInfo.Instance.ChunkTexture, ground.chunk.GetComponent<MeshRenderer>().sharedMaterial.mainTexture);
         Assert.Contains("HealthIndicator: 100\nNumGoldText: 00100", Out.Replace("\r", ""));
         Assert.True(File.Exists(Application.persistentDataPath + "/Users/Bloky"));
         Inv.AddInventoryItem(28, 5);

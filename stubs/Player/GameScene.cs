@@ -76,19 +76,12 @@ public static partial class Scenes
         server.ServerIP = "127.0.0.1";
         server.Port = CloudPort();
 
-        // The Engine object (WorldScene.cs) gets the game's parts; block types get their events (the
-        // plain VoxelEvents goes at the end of the first frame).
+        // The Engine object (WorldScene.cs) gets the game's parts.
         var engine = GameObject.Find("Engine");
         engine.AddComponent<ChunkLoader>();
         engine.AddComponent<Inventory>();
         var inventory = engine.AddComponent<NewInventory>();
         engine.AddComponent<ConnectionInitializer>();
-        GameObject[] blocks = engine.GetComponent<Engine>().lBlocks;
-        for (int id = 0; id < blocks.Length; id++)
-        {
-            UnityEngine.Object.Destroy(blocks[id].GetComponent<VoxelEvents>());
-            blocks[id].AddComponent(id == 2 ? typeof(VoxelGrass) : id == 7 || id == 13 ? typeof(VoxelDoorOpenClose) : typeof(DefaultVoxelEvents));
-        }
 
         // Item prefabs: Resources "Items", whose name order is the id order.
         for (int id = 0; id <= 140; id++)

@@ -10,7 +10,7 @@ public static partial class Scenes
         engine.lBlocks = new GameObject[113];
         for (int id = 0; id < engine.lBlocks.Length; id++)
         {
-            var block = Prefab(BlockName(id), typeof(Voxel), typeof(VoxelEvents));
+            var block = Prefab(BlockName(id), typeof(Voxel), id == 2 ? typeof(VoxelGrass) : id == 7 || id == 13 ? typeof(VoxelDoorOpenClose) : typeof(DefaultVoxelEvents));
             if (id == 0) block.GetComponent<Voxel>().VTransparency = Transparency.Transparent;
             engine.lBlocks[id] = block;
         }
