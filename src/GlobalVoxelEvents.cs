@@ -81,12 +81,14 @@ public static class GlobalVoxelEvents
 	}
 
 	/// <summary>
-	/// NewInventory's selection, or Inventory's where NewInventory has none.
+	/// NewInventory's selection, or Inventory's where NewInventory has none, where that is a block
+	/// type; else the team block the player holds (BlueBriks for Contra, RedBriks otherwise).
 	/// </summary>
 	static ushort SelectedBlock()
 	{
-		if (NewInventory.Instance.SelectedItem != 0)
-			return NewInventory.Instance.SelectedItem;
-		return Inventory.Instance.SelectedItem;
+		ushort block = NewInventory.Instance.SelectedItem != 0 ? NewInventory.Instance.SelectedItem : Inventory.Instance.SelectedItem;
+		if (block != 0 && block < Engine.Instance.lBlocks.Length)
+			return block;
+		return GameInfo.PlayerID == "Contra" ? (ushort)28 : (ushort)33;
 	}
 }

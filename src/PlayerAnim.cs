@@ -810,6 +810,33 @@ public class PlayerAnim : MonoBehaviour
 		}
 	}
 	/// <summary>
+	/// The model of an inventory item's weapon: the shop entries that NewInventory.CheckAllInvItems
+	/// turns into items, paired with the models as UpdateClip and Fire pair them. Null for any
+	/// other item.
+	/// </summary>
+	public GameObject WeapoonModel(ushort item)
+	{
+		switch (item)
+		{
+			case 120: case 132: case 138: return RifleGO;
+			case 118: case 133: return M14GO;
+			case 123: case 139: return SniperGO;
+			case 126: case 134: return MP5GO;
+			case 114: case 135: return UZIGO;
+			case 122: return ShotgunGO;
+			case 117: return ShotgunBlokyGO;
+			case 121: return PistolGO;
+			case 119: return PistolGlokGO;
+			case 115: return PistolDEGO;
+			case 125: case 140: return HatchetGO;
+			case 116: return NewHatchetGO;
+			case 113: return Katana;
+			case 124: return GrenadeGO;
+			case 131: return Bazooka;
+		}
+		return null;
+	}
+	/// <summary>
 	/// The held weapon no longer reaches anything and the zoom button goes.
 	/// </summary>
 	public void DisableSelectedWeapoon()

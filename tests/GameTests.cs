@@ -46,6 +46,12 @@ public class GameTests
     static VoxelInfo Below() { return Engine.VoxelRaycast(Cam.position, Vector3.down, 25); }
     static void Look(float pitch) { GameObject.Find("Chest").transform.localEulerAngles = new Vector3(pitch, 0, 0); }
     static GameObject SlotItem(int id) { return GameObject.FindGameObjectsWithTag("Items").FirstOrDefault(g => g.GetComponent<Item>().NumberItem == id); }
+    /// <summary>The item put in the inventory where it is not, then tapped.</summary>
+    static void Hold(int id)
+    {
+        if (NewInv.GetQantityItems((ushort)id) == 0) NewInv.AddInventoryItem((ushort)id, 1);
+        Do(id.ToString("000") + "(Clone) SelectThisItem");
+    }
 
     [Fact]
     public void StartSpawnsWorldShowsHudAndLoadsLocalSave()
@@ -62,8 +68,7 @@ public class GameTests
         TestScene.Load("Game", true);
         Assert.Equal(5, SlotItem(28).GetComponent<Item>().QuantityOfItem);
         Assert.Contains("NumGoldText: 01000", Out); // the local save writes 1000 gold
-        Anim.RifleGO.SetActive(true);
-        Anim.UpdateClip();
+        Hold(120);
         Assert.Contains("ClipCountText: 20/60", Out);
     }
 
@@ -216,13 +221,12 @@ public class GameTests
     {
         Game();
         var anim = Anim;
-        anim.RifleGO.SetActive(true);
+        Hold(120);
         AK47Shop.Ammo = 5;
         AK47Shop.TotalAmmo = 40;
         Do("Player Reload");
         Assert.Contains("ClipCountText: 20/25", Out);
-        anim.RifleGO.SetActive(false);
-        anim.ShotgunGO.SetActive(true);
+        Hold(122);
         ShotgunShop.Ammo = 5;
         ShotgunShop.TotalAmmo = 20;
         int mark = Out.Length;
@@ -233,7 +237,7 @@ public class GameTests
         Do("Player Jump", "Player Down");
         Assert.Contains("Jump starts", Out);
         Assert.True(anim.GetComponent<vp_FPController>().MotorFreeFly);
-        anim.SniperGO.SetActive(true);
+        Hold(123);
         Do("Player SniperCross");
         Assert.Equal(3, Cam.GetComponent<CameraBeauty>().fovEffect);
         Do("Player ClearSniperCross");
@@ -306,12 +310,49 @@ public class GameTests
         float y = Engine.VoxelInfoToPosition(start).y;
         for (int x = 0; x <= 2; x++) Assert.Equal(11, At(x, y + 1, 0).GetVoxel());
 
-        Anim.EmptyHandGO.SetActive(false);
-        Anim.HatchetGO.SetActive(true);
+        Hold(125);
         Do("Player StartSelectionBuilder");
         player.position -= new Vector3(2, 0, 0);
         Do("wait 0.02", "Player EndSelectionBuilder");
         for (int x = 0; x <= 2; x++) Assert.Equal(0, At(x, y + 1, 0).GetVoxel());
+    }
+
+    [Fact]
+    public void TappedItemTakesItsWeaponOrTheBlockInHand()
+    {
+        Game();
+        Do("Engine CheckAllInvItems", "126(Clone) SelectThisItem");
+        Assert.True(Anim.MP5GO.activeSelf);
+        Assert.Contains("ClipCountText: 30/90", Out);
+        Do("119(Clone) SelectThisItem");
+        Assert.False(Anim.MP5GO.activeSelf);
+        Assert.Contains("ClipCountText: 20/60", Out);
+        Do("033(Clone) SelectThisItem", "wait 0.9");
+        Assert.False(Anim.PistolGlokGO.activeSelf);
+        Assert.True(Anim.EmptyHandGO.activeSelf && Anim.BlockBlue.activeSelf);
+        Do("125(Clone) SelectThisItem");
+        Assert.False(Anim.EmptyHandGO.activeSelf || Anim.BlockBlue.activeSelf);
+        Hold(1); // no weapon: the knife stays in hand
+        Assert.True(Anim.HatchetGO.activeSelf);
+        var close = At(0, 19, 0);
+        close.chunk.SetVoxel(close.index, 1, true);
+        Look(90);
+        Do("Player GetBlockOrPistolShoot");
+        Assert.Equal(0, close.GetVoxel());
+    }
+
+    [Fact]
+    public void BuildWithNoBlockTypeOrAWeaponSelectedPlacesTheTeamBlock()
+    {
+        Game();
+        Do("Engine CheckAllInvItems", "Engine ChangeItem Nothing");
+        Look(90);
+        Do("wait 0.9");
+        Vector3 cell = Engine.VoxelInfoToPosition(Below()) + Vector3.up;
+        Do("Player Build", "wait 0.4");
+        Assert.Equal(33, At(cell.x, cell.y, cell.z).GetVoxel());
+        Do("Engine SwitchInventoryItem 124", "Player Build", "wait 0.4");
+        Assert.Equal(33, At(cell.x, cell.y + 1, cell.z).GetVoxel());
     }
 
     [Fact]
@@ -320,7 +361,7 @@ public class GameTests
         Game();
         Look(90);
         var ground = Below();
-        Anim.RifleGO.SetActive(true);
+        Hold(120);
         Do("Player GetBlockOrPistolShoot");
         Assert.Equal(0, ground.GetVoxel());
         Assert.Equal(19, AK47Shop.Ammo);
@@ -329,8 +370,7 @@ public class GameTests
         Do("wait 0.2", "Player GetBlockOrPistolShoot");
         Assert.Contains("Player plays EmptyMagazine", Out);
 
-        Anim.RifleGO.SetActive(false);
-        Anim.HatchetGO.SetActive(true);
+        Hold(125);
         Do("Player BeatBlock");
         Assert.Equal(1, TestScene.Find<CameraEventsSenderOld>("Player").TempStrength);
         Assert.Contains("ChunkDust plays particles", Out);
