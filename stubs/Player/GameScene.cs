@@ -1,6 +1,6 @@
-// Stand-in for the Game scene file (level 1). Started as "-- Game <login> <team>" it plays
-// online, as the lobby hands such a game over: a Lobby (team deathmatch) kept on load, and the
-// connection to the server that LobbyServer names.
+// Stand-in for the Game scene file (level 1). Started as "-- Game <login> <team> [<mode> [Zombie]]"
+// it plays online, as the lobby hands such a game over: a Lobby (team deathmatch) kept on load,
+// the game's mode in GameInfo, and the connection to the server that LobbyServer names.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,6 +55,8 @@ public static partial class Scenes
             UnityEngine.Object.DontDestroyOnLoad(lobby.gameObject);
             GameInfo.PlayerID = Arguments[1];
         }
+        GameInfo.GameMode = Arguments.Length >= 3 ? Arguments[2] : null;
+        GameInfo.Zombie = Arguments.Length >= 4 && Arguments[3] == "Zombie";
         Engine.EnableMultiplayer = online;
         Engine.SendCursorEvents = true;
         Engine.ChunkSpawnDistance = 1;

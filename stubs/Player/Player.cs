@@ -41,7 +41,6 @@ public static class Player
     public static void Load(string scene, params string[] args)
     {
         Loop.Clear(true);
-        Resources.Clear();
         Application.SceneLoader = Build;
         Scenes.Arguments = args;
         int level = Array.IndexOf(Levels, scene);
@@ -54,18 +53,32 @@ public static class Player
     static void Build(string scene)
     {
         Application.loadedLevelName = scene;
+        Resources.Clear();
         Loop.Building = true;
         typeof(Scenes).GetMethod(scene).Invoke(null, null);
         Loop.Frame();
     }
 
-    /// <summary>Carries out one typed command, then runs a frame.</summary>
+    /// <summary>Carries out one typed command, then runs a frame; a mistaken one is printed, as
+    /// Unity logs a failed call.</summary>
     public static void Do(string line)
+    {
+        try { Command(line); }
+        catch (Exception e) { Debug.LogError(line + ": " + (e is IndexOutOfRangeException ? "a word is missing" : e.Message)); }
+    }
+
+    static void Command(string line)
     {
         string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         switch (words[0])
         {
+            case "load":
+                int level = Array.IndexOf(Levels, words[1]);
+                if (level < 0) { Debug.Log("No scene " + words[1]); return; }
+                Scenes.Arguments = words.Skip(2).ToArray();
+                Application.LoadLevel(level);
+                return;
             case "wait":
                 Loop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return;
