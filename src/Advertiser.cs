@@ -103,14 +103,14 @@ public class Advertiser : Singleton<Advertiser>, INonSkippableVideoAdListener, I
 
     /// <summary>
     /// Coroutine that polls until a non-skippable video is loaded, then shows it. The wait has no
-    /// time limit.
+    /// time limit. With needToShow false it only marks the ad as shown and ends.
     /// </summary>
     public IEnumerator ShowAdsNonSkipableAwait()
     {
         if (!needToShow) {
             ADSinProgress = false;
             ADSShown = true;
-            yield return null;
+            yield break;
         }
 
 
@@ -370,9 +370,12 @@ public class Advertiser : Singleton<Advertiser>, INonSkippableVideoAdListener, I
         if (PShop.Instance && RewardForWideo)
         {
             PShop.Instance.AddGoldCoins(1);
-            LobbyShop.Instance.GoldRevenueGO.SetActive(true);
-            LobbyShop.Instance.GoldRevenueGO.GetComponentInChildren<Text>().text = "+" + 1;
-            LobbyShop.Instance.RemoveGoldRevenue();
+            if (LobbyShop.Instance)
+            {
+                LobbyShop.Instance.GoldRevenueGO.SetActive(true);
+                LobbyShop.Instance.GoldRevenueGO.GetComponentInChildren<Text>().text = "+" + 1;
+                LobbyShop.Instance.RemoveGoldRevenue();
+            }
             if (GoldAnalytics.Instance)
             {
                 GoldAnalytics.Instance.LogStartAD();

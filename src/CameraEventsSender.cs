@@ -18,6 +18,7 @@ public class CameraEventsSender : MonoBehaviour {
     VoxelInfo OldRaycast;
     VoxelInfo StartRaycast;
     VoxelInfo EndRaycast;
+    VoxelInfo BuildRaycast;
 
     Vector3 tempPos;
 
@@ -156,6 +157,7 @@ public class CameraEventsSender : MonoBehaviour {
 
             PlayerAnim.Instance.EmptyHandGO.GetComponent<Animator>().SetTrigger("Fire");
 
+            BuildRaycast = raycast;
             Invoke("BuildItself", 0.3f);
           
         }
@@ -163,7 +165,7 @@ public class CameraEventsSender : MonoBehaviour {
 
     public void BuildItself()    {
 
-        GlobalVoxelEvents.OnMouseDown(mouseButton: 1, voxelInfo: raycast);
+        GlobalVoxelEvents.OnMouseDown(mouseButton: 1, voxelInfo: BuildRaycast);
 
     }
 
@@ -262,6 +264,7 @@ public class CameraEventsSender : MonoBehaviour {
             GlobalVoxelEvents.KnifeHatchetKatana(raycast);
         }
 
+        StartRaycast = null;
         Destroy(SelectBlock);
     }
 

@@ -163,6 +163,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
                     }
                     GameObject MyBang = (GameObject)Instantiate(Bang);
                     MyBang.transform.position = hit.transform.position;
+                    Destroy(MyBang, 0.5f);
                 }
             }
             else if (hit.transform.gameObject.tag == "Creature" && !hit.transform.gameObject.GetComponent<Unit>().isDead)
@@ -171,6 +172,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
 
                 GameObject MyBang = (GameObject)Instantiate(Bang);
                 MyBang.transform.position = hit.transform.position;
+                Destroy(MyBang, 0.5f);
             }
             else if (hit.transform.gameObject.GetComponentInParent<Unit>())
             {
@@ -199,7 +201,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
                     }
 
                     // Only headshots use BigBang.
-                    Instantiate(BigBang, hit.point + hit.normal, Quaternion.LookRotation(hit.normal));
+                    Destroy(Instantiate(BigBang, hit.point + hit.normal, Quaternion.LookRotation(hit.normal)), 0.5f);
                 }
                 else if (hit.transform.gameObject.name == "LeftArm" || hit.transform.gameObject.name == "RightArm" || hit.transform.gameObject.name == "LeftUpLeg" || hit.transform.gameObject.name == "RightUpLeg") // PLAYER Arms, Legs
                 {
@@ -220,7 +222,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
                         SendDamage(hit.transform.gameObject.GetComponentInParent<Unit>(), hit.transform.gameObject.GetComponentInParent<Unit>().gameObject, Damage / 1.6f);
                     }
 
-                    Instantiate(Bang, hit.point + hit.normal, Quaternion.LookRotation(hit.normal));
+                    Destroy(Instantiate(Bang, hit.point + hit.normal, Quaternion.LookRotation(hit.normal)), 0.5f);
                 }
                 else if (hit.transform.gameObject.name == "Hips" || hit.transform.gameObject.name == "Body")
                 {
@@ -242,7 +244,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
                         SendDamage(hit.transform.gameObject.GetComponentInParent<Unit>(), hit.transform.gameObject.GetComponentInParent<Unit>().gameObject, Damage);
                     }
 
-                    Instantiate(Bang, hit.point + hit.normal, Quaternion.LookRotation(hit.normal));
+                    Destroy(Instantiate(Bang, hit.point + hit.normal, Quaternion.LookRotation(hit.normal)), 0.5f);
                 }
                 else
                 {
@@ -256,8 +258,8 @@ public class CameraEventsSenderOld : MonoBehaviour {
 
     /// <summary>
     /// Local copy of the damage. When Life drops to zero or below, the avatar is marked dead and
-    /// ragdolled. The hit bone then gets an impulse of its world position times Damage/5; for
-    /// example, 30 damage gives a factor of 6. The hit bone must have a Rigidbody.
+    /// ragdolled. The hit bone then gets an impulse along the shot, from the camera to the hit point,
+    /// of Damage/5; for example, 30 damage gives 6. The hit bone must have a Rigidbody.
     /// </summary>
     private void CheckDamageAndActivateRagdoll(GameObject MyObject, RaycastHit hit, float Damage)
     {
@@ -266,7 +268,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
         {
             MyObject.GetComponent<AvatarAnim>().DeathState = true;
             MyObject.GetComponent<AvatarAnim>().ActivateRagdoll();
-            hit.transform.gameObject.GetComponent<Rigidbody>().AddForce(hit.transform.position * Damage / 5, ForceMode.Impulse);
+            hit.transform.gameObject.GetComponent<Rigidbody>().AddForce((hit.point - Camera.main.transform.position).normalized * Damage / 5, ForceMode.Impulse);
         }
     }
 
@@ -287,10 +289,11 @@ public class CameraEventsSenderOld : MonoBehaviour {
 
 
 
+        bool wasDead = myUnit.isDead;
         myUnit.ReceiveDamage(Damage);
-        if (myObject.GetComponent<Unit>().Life <= 0)
+        if (!wasDead && myObject.GetComponent<Unit>().Life <= 0)
         {
-            // Loot is added when Life is at zero or below after this hit.
+            // Loot is added once, on the hit that takes Life to zero or below.
             PlayerInventory.AddInventoryItem(myUnit.ResourceAdd, myUnit.ResourceAddQuant);
         }
     }

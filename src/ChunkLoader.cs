@@ -35,6 +35,7 @@ public class ChunkLoader : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		
         // Update their position once our client's been created on the server
+		currentPos = new Index(Mathf.FloorToInt((transform.position.x + 0.5f) / Chunk.SideLength), Mathf.FloorToInt((transform.position.y + 0.5f) / Chunk.SideLength), Mathf.FloorToInt((transform.position.z + 0.5f) / Chunk.SideLength));
 		BlokyClient.UpdatePlayerPosition(currentPos, this.transform.position, "Idle");
         BlokyClient.UpdatePlayerRange(Engine.ChunkSpawnDistance);        
 	}

@@ -42,6 +42,7 @@ public class CloudServer : MonoBehaviour {
 	[RPC]
 	public void ChangePassw(NetworkPlayer sender,string Login,string OldPassw,string NewPassw)
 	{
+		if(!InsideFolder ("/ClUser/", Login + "_L")){GetComponent<NetworkView> ().RPC("ChangePasswordFail",sender,"Wrong username or old password");return;}
 		string Password=string.Empty;
 		Hashtable Data1 = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
 		if(Data1==null){GetComponent<NetworkView> ().RPC("ChangePasswordFail",sender,"Wrong username or old password");return;}
@@ -62,6 +63,7 @@ public class CloudServer : MonoBehaviour {
 	[RPC]
 	public void AutorizeRegister(NetworkPlayer sender,string Login,string Passw)
 	{
+		if(!InsideFolder ("/ClUser/", Login + "_L")){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
 		string Password=string.Empty;
 		Hashtable Data1 = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
 		if(Data1==null){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
@@ -79,6 +81,7 @@ public class CloudServer : MonoBehaviour {
 		if (!Directory.Exists (Application.persistentDataPath + "/ClUser/")) {
 			Directory.CreateDirectory (Application.persistentDataPath + "/ClUser/");
 		}
+		if(!InsideFolder ("/ClUser/", Login + "_L")){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
 		Hashtable Data1 = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
 		if(Data1!=null){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Username already used");return;}
 
@@ -95,6 +98,7 @@ public class CloudServer : MonoBehaviour {
 	[RPC]
 	public void GetLobbyInventory(NetworkPlayer sender,string Login)
 	{
+		if (!InsideFolder ("/Users/", Login)) return;
 		List<ushort> NumItem = new List<ushort>();
 		List<ushort> QuantityOfItems = new List<ushort>();
 		float Life = 100f;
@@ -113,6 +117,7 @@ public class CloudServer : MonoBehaviour {
 	public void SetLobbyInventory(NetworkPlayer sender,string Login ,byte[] NumItem ,byte[] QuantityOfItems,float Life ,float Hungry, float PlayerPosX, float PlayerPosY, float PlayerPosZ,
 		int GoldCoins, string ID)
 	{
+		if (!InsideFolder ("/Users/", Login)) return;
 		Debug.LogError("Set Inventory "+GoldCoins);
 		SaveGameOnServer (Login, Inventory.GetList (NumItem), Inventory.GetList (QuantityOfItems),Life,Hungry,PlayerPosX,PlayerPosY,PlayerPosZ,GoldCoins,ID);
 	}
@@ -199,6 +204,7 @@ public class CloudServer : MonoBehaviour {
 	[RPC]
 	public void SaveToCloudItself(NetworkPlayer sender,string username,byte[] AllItems)
 	{
+		if (!InsideFolder ("/Users/", username + "_I")) return;
 		Debug.LogError ("Save info " + username + " to DISK");
 		Directory.CreateDirectory (Application.persistentDataPath + "/Users/");
 
@@ -212,6 +218,7 @@ public class CloudServer : MonoBehaviour {
 	[RPC]
 	public void LoadFromCloudItself(NetworkPlayer sender,string username,byte[] AllItems)
 	{
+		if (!InsideFolder ("/Users/", username + "_I")) return;
 		Directory.CreateDirectory (Application.persistentDataPath + "/Users/");
 		Hashtable Data = BinarySaver.Load (Application.persistentDataPath + "/Users/" + username + "_I") as Hashtable;
 		if (Data == null) {
@@ -231,6 +238,16 @@ public class CloudServer : MonoBehaviour {
 		}
 	}
 	#endregion
+
+	/// <summary>
+	/// True where a user's file, named from the login a client sent, stays inside its folder
+	/// under the data path: a login that climbs out of it, as "../name" does, is refused.
+	/// </summary>
+	static bool InsideFolder(string folder, string file)
+	{
+		string root = Path.GetFullPath (Application.persistentDataPath + folder);
+		return Path.GetFullPath (root + file).StartsWith (root, System.StringComparison.Ordinal);
+	}
 
 	public static byte[] GetBytes(List<ushort> str)
 	{

@@ -16,6 +16,7 @@ public class InitCloud : MonoBehaviour
 
 	public void StartServer()
 	{
+		Network.incomingPassword = ServerPassword;
 		Network.InitializeServer (MaxConnections,Port,UseNat);
 	}
 

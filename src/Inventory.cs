@@ -724,7 +724,7 @@ public class Inventory : MonoBehaviour
 
         // Tops block stock up to 30, e.g. 12 held adds 18. The lobby "Contra" uses id 28 and
         // clears 33; every other lobby does the reverse.
-        if(GetQantityItems (33) <= 30)
+        if(GetQantityItems (MyLobby && MyLobby.GetComponent<Lobby>().ID == "Contra" ? (ushort)28 : (ushort)33) <= 30)
         {
             if(MyLobby && MyLobby.GetComponent<Lobby>().ID == "Contra")
             {

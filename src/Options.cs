@@ -308,7 +308,7 @@ public class Options : MonoBehaviour {
 
     public void InitChunkTexture()
     {
-        NameTextureOfMap.text = AllTextures[SelectedTexture].ToString();
+        NameTextureOfMap.text = AllTextures[SelectedTexture].name;
         GameInfo.Instance.ChunkTexture = AllTextures[SelectedTexture];
         // sharedMaterial changes the material used by every renderer that shares it, not a
         // per-object copy.

@@ -366,8 +366,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.BerettaShop.TotalAmmo <= 15 && LobbyInventory.BerettaShop.TotalAmmo != 0)
 			{
-				LobbyInventory.BerettaShop.Ammo = LobbyInventory.BerettaShop.TotalAmmo;
-				LobbyInventory.BerettaShop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(15 - LobbyInventory.BerettaShop.Ammo, LobbyInventory.BerettaShop.TotalAmmo);
+				LobbyInventory.BerettaShop.Ammo += (ushort)kolvo;
+				LobbyInventory.BerettaShop.TotalAmmo -= (ushort)kolvo;
 			}
 			// Ammo is moved before the Idle check below, so the weapon is reloaded even when the
 			// animator is busy; only the animation and sound are skipped then.
@@ -395,8 +396,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.GlokShop.TotalAmmo <= 20 && LobbyInventory.GlokShop.TotalAmmo != 0)
 			{
-				LobbyInventory.GlokShop.Ammo = LobbyInventory.GlokShop.TotalAmmo;
-				LobbyInventory.GlokShop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(20 - LobbyInventory.GlokShop.Ammo, LobbyInventory.GlokShop.TotalAmmo);
+				LobbyInventory.GlokShop.Ammo += (ushort)kolvo;
+				LobbyInventory.GlokShop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			EngineGO.GetComponent<Inventory>().SaveGameToServer();
@@ -422,8 +424,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.DesertEagleShop.TotalAmmo <= 7 && LobbyInventory.DesertEagleShop.TotalAmmo != 0)
 			{
-				LobbyInventory.DesertEagleShop.Ammo = LobbyInventory.DesertEagleShop.TotalAmmo;
-				LobbyInventory.DesertEagleShop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(7 - LobbyInventory.DesertEagleShop.Ammo, LobbyInventory.DesertEagleShop.TotalAmmo);
+				LobbyInventory.DesertEagleShop.Ammo += (ushort)kolvo;
+				LobbyInventory.DesertEagleShop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			EngineGO.GetComponent<Inventory>().SaveGameToServer();
@@ -449,8 +452,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.AK47Shop.TotalAmmo <= 20 && LobbyInventory.AK47Shop.TotalAmmo != 0)
 			{
-				LobbyInventory.AK47Shop.Ammo = LobbyInventory.AK47Shop.TotalAmmo;
-				LobbyInventory.AK47Shop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(20 - LobbyInventory.AK47Shop.Ammo, LobbyInventory.AK47Shop.TotalAmmo);
+				LobbyInventory.AK47Shop.Ammo += (ushort)kolvo;
+				LobbyInventory.AK47Shop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			EngineGO.GetComponent<Inventory>().SaveGameToServer();
@@ -476,8 +480,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.M14Shop.TotalAmmo <= 30 && LobbyInventory.M14Shop.TotalAmmo != 0)
 			{
-				LobbyInventory.M14Shop.Ammo = LobbyInventory.M14Shop.TotalAmmo;
-				LobbyInventory.M14Shop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(30 - LobbyInventory.M14Shop.Ammo, LobbyInventory.M14Shop.TotalAmmo);
+				LobbyInventory.M14Shop.Ammo += (ushort)kolvo;
+				LobbyInventory.M14Shop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			EngineGO.GetComponent<Inventory>().SaveGameToServer();
@@ -503,8 +508,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.MP5Shop.TotalAmmo <= 30 && LobbyInventory.MP5Shop.TotalAmmo != 0)
 			{
-				LobbyInventory.MP5Shop.Ammo = LobbyInventory.MP5Shop.TotalAmmo;
-				LobbyInventory.MP5Shop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(30 - LobbyInventory.MP5Shop.Ammo, LobbyInventory.MP5Shop.TotalAmmo);
+				LobbyInventory.MP5Shop.Ammo += (ushort)kolvo;
+				LobbyInventory.MP5Shop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			if (MP5GO.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"))
@@ -529,8 +535,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.UZIShop.TotalAmmo <= 40 && LobbyInventory.UZIShop.TotalAmmo != 0)
 			{
-				LobbyInventory.UZIShop.Ammo = LobbyInventory.UZIShop.TotalAmmo;
-				LobbyInventory.UZIShop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(40 - LobbyInventory.UZIShop.Ammo, LobbyInventory.UZIShop.TotalAmmo);
+				LobbyInventory.UZIShop.Ammo += (ushort)kolvo;
+				LobbyInventory.UZIShop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			if (UZIGO.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"))
@@ -558,8 +565,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.SniperShop.TotalAmmo <= 5 && LobbyInventory.SniperShop.TotalAmmo != 0)
 			{
-				LobbyInventory.SniperShop.Ammo = LobbyInventory.SniperShop.TotalAmmo;
-				LobbyInventory.SniperShop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(5 - LobbyInventory.SniperShop.Ammo, LobbyInventory.SniperShop.TotalAmmo);
+				LobbyInventory.SniperShop.Ammo += (ushort)kolvo;
+				LobbyInventory.SniperShop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			if (SniperGO.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"))
@@ -580,8 +588,9 @@ public class PlayerAnim : MonoBehaviour
 			}
 			else if (LobbyInventory.BazookaShop.TotalAmmo <= 1 && LobbyInventory.BazookaShop.TotalAmmo != 0)
 			{
-				LobbyInventory.BazookaShop.Ammo = LobbyInventory.BazookaShop.TotalAmmo;
-				LobbyInventory.BazookaShop.TotalAmmo = 0;
+				int kolvo = Mathf.Min(1 - LobbyInventory.BazookaShop.Ammo, LobbyInventory.BazookaShop.TotalAmmo);
+				LobbyInventory.BazookaShop.Ammo += (ushort)kolvo;
+				LobbyInventory.BazookaShop.TotalAmmo -= (ushort)kolvo;
 			}
 			UpdateClip();
 			if (Bazooka.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"))
@@ -609,8 +618,9 @@ public class PlayerAnim : MonoBehaviour
 				}
 				else if (LobbyInventory.ShotgunShop.TotalAmmo <= 8 && LobbyInventory.ShotgunShop.TotalAmmo != 0)
 				{
-					LobbyInventory.ShotgunShop.Ammo = LobbyInventory.ShotgunShop.TotalAmmo;
-					LobbyInventory.ShotgunShop.TotalAmmo = 0;
+					kolvo = Mathf.Min(8 - LobbyInventory.ShotgunShop.Ammo, LobbyInventory.ShotgunShop.TotalAmmo);
+					LobbyInventory.ShotgunShop.Ammo += (ushort)kolvo;
+					LobbyInventory.ShotgunShop.TotalAmmo -= (ushort)kolvo;
 				}
 				UpdateClip();
 				EngineGO.GetComponent<Inventory>().SaveGameToServer();
@@ -635,8 +645,9 @@ public class PlayerAnim : MonoBehaviour
 				}
 				else if (LobbyInventory.ShotgunBlokyShop.TotalAmmo <= 8 && LobbyInventory.ShotgunBlokyShop.TotalAmmo != 0)
 				{
-					LobbyInventory.ShotgunBlokyShop.Ammo = LobbyInventory.ShotgunBlokyShop.TotalAmmo;
-					LobbyInventory.ShotgunBlokyShop.TotalAmmo = 0;
+					kolvo = Mathf.Min(8 - LobbyInventory.ShotgunBlokyShop.Ammo, LobbyInventory.ShotgunBlokyShop.TotalAmmo);
+					LobbyInventory.ShotgunBlokyShop.Ammo += (ushort)kolvo;
+					LobbyInventory.ShotgunBlokyShop.TotalAmmo -= (ushort)kolvo;
 				}
 				UpdateClip();
 				EngineGO.GetComponent<Inventory>().SaveGameToServer();

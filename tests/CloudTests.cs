@@ -128,6 +128,8 @@ public class CloudTests : IDisposable
         Assert.Equal("AutorizationRegisterSucess", Ask("RegisterNew", "bob", Encrypt("secret")));
         Assert.True(File.Exists(Path.Combine(serverData, "ClUser", "bob_L")));
         Assert.Equal("AutorizationFaled Username already used", Ask("RegisterNew", "bob", Encrypt("other")));
+        Assert.Equal("AutorizationFaled Wrong username or password", Ask("RegisterNew", "../bob", Encrypt("other")));
+        Assert.False(File.Exists(Path.Combine(serverData, "bob_L"))); // no file outside ClUser
 
         Assert.Equal("AutorizationRegisterSucess", Ask("AutorizeRegister", "bob", Encrypt("secret")));
         Assert.Equal("AutorizationFaled Wrong username or password", Ask("AutorizeRegister", "bob", Encrypt("wrong")));
@@ -162,7 +164,9 @@ public class CloudTests : IDisposable
         Until(() => File.Exists(Path.Combine(serverData, "Users", "cid_I")));
         view.RPC("SaveToCloudItself", RPCMode.Server, Network.player, "cid", new byte[] { 7, 8, 9 });
         Until(() => ServerSaid("Save info cid to DISK"));
+        view.RPC("SaveToCloudItself", RPCMode.Server, Network.player, "../cid", new byte[] { 4 });
         Assert.Equal("LoadInventoryFromCloud", Ask("LoadFromCloudItself", "cid", new byte[] { 1 }));
+        Assert.False(File.Exists(Path.Combine(serverData, "cid_I"))); // no file outside Users
         Assert.Equal(new byte[] { 7, 8, 9 }, replies.Bytes);
     }
 

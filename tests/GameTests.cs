@@ -226,6 +226,11 @@ public class GameTests
         AK47Shop.TotalAmmo = 40;
         Do("Player Reload");
         Assert.Contains("ClipCountText: 20/25", Out);
+        AK47Shop.Ammo = 10; // a reserve smaller than the clip tops it up, keeping what it held
+        AK47Shop.TotalAmmo = 5;
+        Do("Player Reload");
+        Assert.Equal(15, AK47Shop.Ammo);
+        Assert.Equal(0, AK47Shop.TotalAmmo);
         Hold(122);
         ShotgunShop.Ammo = 5;
         ShotgunShop.TotalAmmo = 20;
@@ -315,6 +320,12 @@ public class GameTests
         player.position -= new Vector3(2, 0, 0);
         Do("wait 0.02", "Player EndSelectionBuilder");
         for (int x = 0; x <= 2; x++) Assert.Equal(0, At(x, y + 1, 0).GetVoxel());
+        Do("Player StartSelectionBuilder"); // ended looking at the sky: the selection is dropped
+        Look(-90);
+        Do("wait 0.02", "Player EndSelectionBuilder");
+        Look(90);
+        Do("wait 0.1");
+        Assert.DoesNotContain("MissingReferenceException", Out);
     }
 
     [Fact]
@@ -409,6 +420,7 @@ public class GameTests
         Assert.True(avatar.DeathState);
         Assert.False(enemy.GetComponent<Animator>().enabled);
         Assert.False(arm.GetComponent<Rigidbody>().isKinematic);
+        Assert.True((arm.GetComponent<Rigidbody>().velocity - at(arm).direction.normalized * 4).magnitude < 0.01f); // along the shot, 20 / 5
         shooter.Shoot(30, at(body), "Rifle");
         Assert.Equal(-10, unit.Life, 3);
 
@@ -423,6 +435,15 @@ public class GameTests
         shooter.Shoot(25, at(wolf), "Rifle");
         Assert.True(beast.isDead);
         Assert.Equal(6, Inv.GetQantityItems(6));
+        var wolf2 = Scenes.Make("Wolf2", typeof(Unit), typeof(AI_wolf)).At(-2, 20.6f, 3).GetComponent<Unit>();
+        wolf2.type = Unit.UnitType.Wolf;
+        wolf2.Life = 20;
+        wolf2.ResourceAdd = 6;
+        wolf2.ResourceAddQuant = 1;
+        var wolfHead = Scenes.Make("Head", wolf2.transform, typeof(BoxCollider));
+        shooter.Shoot(10, at(wolfHead), "Rifle");
+        shooter.Shoot(10, at(wolfHead), "Rifle"); // the dead one gives no more loot
+        Assert.Equal(7, Inv.GetQantityItems(6));
         Scenes.Make("Enemy2", typeof(BoxCollider)).Tagged("Enemy").At(0, 20.6f, 2);
         Do("wait 0.02");
         Assert.Contains("EnemyName: Enemy2", Out); // the HUD names the enemy in the crosshair
@@ -519,6 +540,43 @@ public class GameTests
         {
             if (!game.WaitForExit(10000)) game.Kill();
             Network.Disconnect();
+        }
+    }
+
+    [Fact]
+    public void CloudServerWithAPasswordRefusesAGameThatGivesNone()
+    {
+        Network.Disconnect();
+        Loop.Clear(true);
+        Debug.Out = new StringWriter();
+        int port = FreePort();
+        Environment.SetEnvironmentVariable("CLOUD_PORT", port.ToString());
+        Scenes.Cloud();
+        Environment.SetEnvironmentVariable("CLOUD_PORT", null);
+        TestScene.Find<InitCloud>("InitCloud").ServerPassword = "secret";
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + AppContext.BaseDirectory + "Game.dll\" Game bob Terror") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        start.Environment["CLOUD_PORT"] = port.ToString();
+        start.Environment["PERSISTENT_DATA_PATH"] = Path.GetTempPath() + "game-tests/online";
+        var game = System.Diagnostics.Process.Start(start);
+        var said = new System.Text.StringBuilder();
+        game.OutputDataReceived += (o, e) => { lock (said) said.AppendLine(e.Data); };
+        game.BeginOutputReadLine();
+        Func<string> saidNow = () => { lock (said) return said.ToString(); };
+        try
+        {
+            for (int i = 0; i < 50 && !saidNow().Contains("Could not connect"); i++)
+            {
+                game.StandardInput.WriteLine("wait 0.2");
+                Loop.Run(0.2f);
+            }
+            Assert.Contains("Could not connect to server: InvalidPassword", saidNow());
+        }
+        finally
+        {
+            game.StandardInput.WriteLine("quit");
+            if (!game.WaitForExit(10000)) game.Kill();
+            Network.Disconnect();
+            Network.incomingPassword = "";
         }
     }
 }

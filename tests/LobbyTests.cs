@@ -264,7 +264,7 @@ public class LobbyTests
         Assert.Contains("SoundValue: OFF", printed);
         Assert.Contains("ShadowsValue: ON", printed);
         Assert.Contains("CloudsValue: ON", printed);
-        Assert.Contains("TextureName: Blocks ", printed);
+        Assert.Contains("TextureName: Blocks" + Environment.NewLine, printed);
     }
 
     [Fact]
@@ -318,7 +318,11 @@ public class LobbyTests
         Assert.Contains("Appodeal shows skippable video", Printed());
 
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
-        TestScene.Do("Advertiser CasheNonSkipableADS", "Advertiser ShowAdsNonSkipableAwait");
+        TestScene.Do("Advertiser CasheNonSkipableADS", "Advertiser ShowAdsNonSkipableAwait", "wait 0.1");
+        Assert.DoesNotContain("NonSkippable Video opened", Printed()); // none needed
+        Assert.False(ads.ADSinProgress);
+        ads.needToShow = true;
+        TestScene.Do("Advertiser ShowAdsNonSkipableAwait");
         Assert.Contains("NonSkippable Video opened\nNonSkippable Video finished\nNonSkippable Video closed", Printed().Replace("\r", ""));
         Assert.True(ads.ADSShown);
         Assert.False(ads.needToShow);

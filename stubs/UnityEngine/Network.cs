@@ -117,6 +117,10 @@ namespace UnityEngine
         public static bool isClient { get { return connected; } }
         public static NetworkPlayer player { get { return new NetworkPlayer(me); } }
 
+        /// <summary>The password a client must give to connect to this server; empty lets any in.</summary>
+        public static string incomingPassword { get { return incoming; } set { incoming = value ?? ""; } }
+        static string incoming = "";
+
         public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
         {
             if (serving || connecting || connected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
@@ -303,6 +307,7 @@ namespace UnityEngine
                         lock (gate)
                         {
                             if (s != session) refusal = NetworkConnectionError.ConnectionFailed;
+                            else if (password != incoming) refusal = NetworkConnectionError.InvalidPassword;
                             else if (clients.Count >= maxConnections) refusal = NetworkConnectionError.TooManyConnectedPlayers;
                             else { p.id = nextId++; clients[p.id] = p; }
                         }

@@ -98,6 +98,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Thrown, as Unity does, where a destroyed object is still used.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class GameObject : Object
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
@@ -108,7 +114,16 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-        public Transform transform { get; private set; }
+        Transform ownTransform;
+        public Transform transform
+        {
+            get
+            {
+                if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+                return ownTransform;
+            }
+            private set { ownTransform = value; }
+        }
         public GameObject gameObject { get { return this; } }
 
         /// <summary>Every object of the scene, active or not (prefabs are kept out).</summary>
