@@ -44,9 +44,9 @@ public class CloudServer : MonoBehaviour {
 	{
 		if(!InsideFolder ("/ClUser/", Login + "_L")){GetComponent<NetworkView> ().RPC("ChangePasswordFail",sender,"Wrong username or old password");return;}
 		string Password=string.Empty;
-		Hashtable Data1 = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
-		if(Data1==null){GetComponent<NetworkView> ().RPC("ChangePasswordFail",sender,"Wrong username or old password");return;}
-		if (Data1.ContainsKey ("PW")){Password = (string)Data1 ["PW"];}
+		Hashtable UserData = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
+		if(UserData==null){GetComponent<NetworkView> ().RPC("ChangePasswordFail",sender,"Wrong username or old password");return;}
+		if (UserData.ContainsKey ("PW")){Password = (string)UserData ["PW"];}
 		AES.Decrypt (OldPassw,"AES_KEY_PLACEHOLDER");
 		AES.Decrypt (Password,"AES_KEY_PLACEHOLDER");
 		if (OldPassw != Password) {
@@ -65,9 +65,9 @@ public class CloudServer : MonoBehaviour {
 	{
 		if(!InsideFolder ("/ClUser/", Login + "_L")){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
 		string Password=string.Empty;
-		Hashtable Data1 = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
-		if(Data1==null){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
-		if (Data1.ContainsKey ("PW")){Password = (string)Data1 ["PW"];}
+		Hashtable UserData = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
+		if(UserData==null){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
+		if (UserData.ContainsKey ("PW")){Password = (string)UserData ["PW"];}
 		AES.Decrypt (Passw,"AES_KEY_PLACEHOLDER");
 		AES.Decrypt (Password,"AES_KEY_PLACEHOLDER");
 		if (Passw != Password) {
@@ -82,8 +82,8 @@ public class CloudServer : MonoBehaviour {
 			Directory.CreateDirectory (Application.persistentDataPath + "/ClUser/");
 		}
 		if(!InsideFolder ("/ClUser/", Login + "_L")){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Wrong username or password");return;}
-		Hashtable Data1 = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
-		if(Data1!=null){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Username already used");return;}
+		Hashtable UserData = BinarySaver.Load (Application.persistentDataPath + "/ClUser/" + Login + "_L") as Hashtable;
+		if(UserData!=null){GetComponent<NetworkView> ().RPC("AutorizationFaled",sender,"Username already used");return;}
 
 		Hashtable Data = new Hashtable ();
 		Data.Clear ();
@@ -131,21 +131,21 @@ public class CloudServer : MonoBehaviour {
 			Directory.CreateDirectory (Application.persistentDataPath + "/Users/");
 		}
 		bool success = false;
-		Hashtable Data1 = new Hashtable ();
-		Data1.Clear ();
-		Data1.Add("Life",Life);
-		Data1.Add ("Hungry",Hungry);
-		Data1.Add ("Gold",GoldCoins);
-		Data1.Add("ID",ID);
+		Hashtable Data = new Hashtable ();
+		Data.Clear ();
+		Data.Add("Life",Life);
+		Data.Add ("Hungry",Hungry);
+		Data.Add ("Gold",GoldCoins);
+		Data.Add("ID",ID);
 
-		Data1.Add ("PosX",PlayerPosX);
-		Data1.Add ("PosY",PlayerPosY);
-		Data1.Add ("PosZ",PlayerPosZ);
+		Data.Add ("PosX",PlayerPosX);
+		Data.Add ("PosY",PlayerPosY);
+		Data.Add ("PosZ",PlayerPosZ);
 
-		Data1.Add ("Bytes",GetBytes(NumItem));
-		Data1.Add("Bytes2",GetBytes(QuantityOfItems));
+		Data.Add ("Bytes",GetBytes(NumItem));
+		Data.Add("Bytes2",GetBytes(QuantityOfItems));
 
-		BinarySaver.Save (Data1, Application.persistentDataPath + "/Users/" + username);
+		BinarySaver.Save (Data, Application.persistentDataPath + "/Users/" + username);
 
 		success = true;
 
@@ -222,18 +222,18 @@ public class CloudServer : MonoBehaviour {
 		Directory.CreateDirectory (Application.persistentDataPath + "/Users/");
 		Hashtable Data = BinarySaver.Load (Application.persistentDataPath + "/Users/" + username + "_I") as Hashtable;
 		if (Data == null) {
-			Hashtable Data1 = new Hashtable ();
-			Data1.Clear ();
-			Data1.Add ("Bytes2", AllItems);
+			Hashtable NewData = new Hashtable ();
+			NewData.Clear ();
+			NewData.Add ("Bytes2", AllItems);
 
-			BinarySaver.Save (Data1, Application.persistentDataPath + "/Users/" + username + "_I");
+			BinarySaver.Save (NewData, Application.persistentDataPath + "/Users/" + username + "_I");
 			Debug.LogError ("No user " + username + ".Create inventory");
 		}
 		else {
 			if (Data.ContainsKey ("Bytes2")) {
-				byte[] Data2 = (byte[])Data ["Bytes2"];
+				byte[] StoredItems = (byte[])Data ["Bytes2"];
 				Debug.LogError ("User " + username + " loaded inventory");
-				GetComponent<NetworkView> ().RPC("LoadInventoryFromCloud",sender,Data2);
+				GetComponent<NetworkView> ().RPC("LoadInventoryFromCloud",sender,StoredItems);
 			}
 		}
 	}
@@ -261,7 +261,6 @@ public class CloudServer : MonoBehaviour {
 	{
 		BinaryFormatter Formatter = new BinaryFormatter ();
 		MemoryStream Stream = new MemoryStream (bytes);
-		List<ushort> Result = (List<ushort>)Formatter.Deserialize (Stream);
-		return Result;
+		return (List<ushort>)Formatter.Deserialize (Stream);
 	}
 }
