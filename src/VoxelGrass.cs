@@ -9,9 +9,9 @@ public class VoxelGrass : DefaultVoxelEvents {
 
 	public override void OnBlockPlace(VoxelInfo voxelInfo) {
 
-        Index i = voxelInfo.chunk.GetAdjacentIndex(voxelInfo.index, Direction.up);
+        Index above = voxelInfo.chunk.GetAdjacentIndex(voxelInfo.index, Direction.up);
 
-        if (voxelInfo.chunk.GetVoxel(i) != 0)
+        if (voxelInfo.chunk.GetVoxel(above) != 0)
         {
             voxelInfo.chunk.SetVoxel(voxelInfo.index, 1, true);
         }
