@@ -19,11 +19,11 @@ public static class GlobalVoxelEvents
 		ushort block = SelectedBlock();
 		bool taken;
 		if (NewInventory.Instance.SelectedItem != 0)
-			taken = NewInventory.Instance.ReduceInventoryItem(GameInfo.PlayerID == "Contra" ? (ushort)28 : (ushort)33, 1);
+			taken = NewInventory.Instance.ReduceInventoryItem(GameInfo.PlayerID == "Contra" ? (ushort)ItemNames.Block : (ushort)ItemNames.FireBox, 1);
 		else
 		{
 			GameObject lobby = Inventory.Instance.MyLobby;
-			taken = Inventory.Instance.ReduceInventoryItem(lobby && lobby.GetComponent<Lobby>().ID == "Contra" ? (ushort)28 : (ushort)33, 1);
+			taken = Inventory.Instance.ReduceInventoryItem(lobby && lobby.GetComponent<Lobby>().ID == "Contra" ? (ushort)ItemNames.Block : (ushort)ItemNames.FireBox, 1);
 		}
 		if (!taken)
 			return;
@@ -89,6 +89,6 @@ public static class GlobalVoxelEvents
 		ushort block = NewInventory.Instance.SelectedItem != 0 ? NewInventory.Instance.SelectedItem : Inventory.Instance.SelectedItem;
 		if (block != 0 && block < Engine.Instance.lBlocks.Length)
 			return block;
-		return GameInfo.PlayerID == "Contra" ? (ushort)28 : (ushort)33;
+		return GameInfo.PlayerID == "Contra" ? (ushort)ItemNames.Block : (ushort)ItemNames.FireBox;
 	}
 }
