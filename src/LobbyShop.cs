@@ -922,12 +922,12 @@ public partial class LobbyShop : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            firstPressPos = (Vector2)Input.mousePosition;
+            firstPressPos = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))
         {
-            Vector2 secondPressPos = (Vector2)Input.mousePosition;
+            Vector2 secondPressPos = Input.mousePosition;
 
             Vector3 currentSwipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y, 10);
             currentSwipe.Normalize();
