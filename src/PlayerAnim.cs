@@ -219,10 +219,10 @@ public class PlayerAnim : MonoBehaviour
 		// Instance is set only after every model is hidden.
 		Instance = this;
 		// A bullet and a flash are spawned once and destroyed after 0.2 and 0.3 s.
-		GameObject BulletInst = Instantiate(Bullet) as GameObject;
+		GameObject BulletInst = Instantiate(Bullet);
 		Destroy(BulletInst, 0.2f); // in 0.2 seconds destory this object
 		// flash light from shoot (spawn from barrel weapon), from 1 to 2 - random
-		GameObject FlashInst = Instantiate(Flashes[Random.Range(1, 3)]) as GameObject;
+		GameObject FlashInst = Instantiate(Flashes[Random.Range(1, 3)]);
 		Destroy(FlashInst, 0.3f); // in 0.3 seconds destory this object
 
 		// The listener comes on after the same 0.3 s as the flash's lifetime. Camera.main must
@@ -337,7 +337,7 @@ public class PlayerAnim : MonoBehaviour
 				// && binds tighter than ||, so this reads (Terror and item 33 at most 1) or
 				// (Contra and item 28 at most 1), all behind the MyLobby check. With one block
 				// left, the hand is hidden on this very swing.
-				if (MyLobby && (MyLobby.GetComponent<Lobby>().ID == "Terror" && EngineGO.GetComponent<Inventory>().GetQantityItems(33) <= 1 || MyLobby.GetComponent<Lobby>().ID == "Contra" && EngineGO.GetComponent<Inventory>().GetQantityItems(28) <= 1))
+				if (MyLobby && (MyLobby.GetComponent<Lobby>().ID == "Terror" && EngineGO.GetComponent<Inventory>().GetQantityItems((ushort)ItemNames.FireBox) <= 1 || MyLobby.GetComponent<Lobby>().ID == "Contra" && EngineGO.GetComponent<Inventory>().GetQantityItems((ushort)ItemNames.Block) <= 1))
 				{
 					EmptyHandGO.SetActive(false);
 				}
@@ -767,7 +767,7 @@ public class PlayerAnim : MonoBehaviour
 		{
 			GrenadeGO.SetActive(false);
 		}
-		GameObject GrenadeThrow = Instantiate(GrenadeForLaunch, EndGrenadeGO.transform.position, Quaternion.Euler(new Vector3(0, 0, 0))) as GameObject;
+		GameObject GrenadeThrow = Instantiate(GrenadeForLaunch, EndGrenadeGO.transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
 		// Impulse of 30 along the camera's forward; the identity rotation means the grenade spawns
 		// unrotated.
 		GrenadeThrow.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * 30, ForceMode.Impulse);
@@ -793,7 +793,7 @@ public class PlayerAnim : MonoBehaviour
 	public void LaunchRocket() // launch rocket
 	{
 		GrenadeGO.GetComponent<AudioSource>().Play();
-		GameObject GrenadeThrow = Instantiate(GrenadeForLaunch, EndBazookaGO.transform.position, Quaternion.Euler(new Vector3(0, 0, 0))) as GameObject;
+		GameObject GrenadeThrow = Instantiate(GrenadeForLaunch, EndBazookaGO.transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
 		GrenadeThrow.GetComponent<Grenade>().ChunkExplos = true;
 		GrenadeThrow.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * 30, ForceMode.Impulse);
 		if (MyLobby && Network.isClient)
@@ -929,7 +929,7 @@ public class PlayerAnim : MonoBehaviour
 			clip.Ammo--;
 			UpdateClip();
 			cartrige.Play();
-			GameObject FlashInst = Instantiate(Flashes[Random.Range(1, 3)], model.transform.position, model.transform.rotation) as GameObject;
+			GameObject FlashInst = Instantiate(Flashes[Random.Range(1, 3)], model.transform.position, model.transform.rotation);
 			Destroy(FlashInst, 0.3f);
 		}
 		return damage;
