@@ -134,11 +134,11 @@ public class CameraEventsSenderOld : MonoBehaviour {
 
                     // A temporary copy of the voxel's prefab exists only to run its VoxelEvents,
                     // and is destroyed at the end.
-                    GameObject obj = (GameObject)Instantiate(Engine.GetVoxelGameObject(voxel.GetVoxel()));
+                    GameObject obj = Instantiate(Engine.GetVoxelGameObject(voxel.GetVoxel()));
 
                     obj.GetComponent<VoxelEvents>().OnMouseDown(ClickToBeatBlock, voxel);
 
-                    GameObject MyBang = (GameObject)Instantiate(Bang);
+                    GameObject MyBang = Instantiate(Bang);
                     // The effect sits one unit out along the hit normal, on the shooter's side of
                     // the face.
                     MyBang.transform.position = voxel.chunk.VoxelIndexToPosition(voxel.index) + hit.normal;
@@ -161,7 +161,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
                         CheckDamageAndActivateRagdoll(hit.transform.gameObject.GetComponentInParent<Unit>().gameObject, hit, Damage);
                         SFXSoundManager.Instance.BodyShootSND();
                     }
-                    GameObject MyBang = (GameObject)Instantiate(Bang);
+                    GameObject MyBang = Instantiate(Bang);
                     MyBang.transform.position = hit.transform.position;
                     Destroy(MyBang, 0.5f);
                 }
@@ -170,7 +170,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
             {
                 SendDamage(hit.transform.gameObject.GetComponent<Unit>(), hit.transform.gameObject, Damage);
 
-                GameObject MyBang = (GameObject)Instantiate(Bang);
+                GameObject MyBang = Instantiate(Bang);
                 MyBang.transform.position = hit.transform.position;
                 Destroy(MyBang, 0.5f);
             }
@@ -306,7 +306,7 @@ public class CameraEventsSenderOld : MonoBehaviour {
         //sends events for pressing mouse buttons on the cursor
         VoxelInfo voxel = Engine.VoxelRaycast(Camera.main.ScreenPointToRay(Input.mousePosition), Range, false);
         if (voxel != null) {
-            GameObject obj = (GameObject)Instantiate(Engine.GetVoxelGameObject(voxel.GetVoxel()));
+            GameObject obj = Instantiate(Engine.GetVoxelGameObject(voxel.GetVoxel()));
             if (obj.GetComponent<VoxelEvents>() != null) {
                 obj.GetComponent<VoxelEvents>().OnLook(voxel);
                 // Down, up and hold are tested separately, so the frame a button is pressed sends
@@ -360,17 +360,17 @@ public class CameraEventsSenderOld : MonoBehaviour {
         else if (isBuilding)
         {
             //looking at nothing but holding a block. Look infront of the Camera to see if we place a block there
-            Vector3 test = Camera.main.transform.position + Camera.main.transform.forward * 2.0f;
+            Vector3 aheadPos = Camera.main.transform.position + Camera.main.transform.forward * 2.0f;
             // In empty air, the cell 2 units ahead can take a block only if it is empty (voxel 0)
             // and FindAdjacent succeeds.
-            VoxelInfo V = Engine.PositionToVoxelInfo(test);
+            VoxelInfo aheadVoxel = Engine.PositionToVoxelInfo(aheadPos);
             
             Index adjIndex;
-            if (V != null && V.GetVoxel() == 0 && V.FindAdjacent(out adjIndex))
+            if (aheadVoxel != null && aheadVoxel.GetVoxel() == 0 && aheadVoxel.FindAdjacent(out adjIndex))
             {
                 bLookingAtVoxel = true;
-                newPos = Engine.VoxelInfoToPosition(V);
-                voxel = V;
+                newPos = Engine.VoxelInfoToPosition(aheadVoxel);
+                voxel = aheadVoxel;
                 // adjacentIndex points at the probed empty cell itself, so code that reads
                 // adjacentIndex gets that cell.
                 voxel.adjacentIndex = voxel.index;
@@ -407,8 +407,8 @@ public class CameraEventsSenderOld : MonoBehaviour {
     public void BeatBlock()
     {
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2));
-        string Strength;
-        if (MyPlayerAnim.Fire(out ray, out Strength) > 0)
+        string WeaponName;
+        if (MyPlayerAnim.Fire(out ray, out WeaponName) > 0)
         {
             
             TempStrength++;
