@@ -125,11 +125,11 @@ public class CameraEventsSender : MonoBehaviour {
         if (Physics.Raycast(ray, out hit, PlayerControl.Instance.Range))
         {
 
-            GameObject prefab = Instantiate(DustFromChunk);
-            prefab.transform.position = raycast.chunk.VoxelIndexToPosition(raycast.index) + hit.normal;
-            prefab.transform.rotation = Camera.main.transform.rotation;
+            GameObject dust = Instantiate(DustFromChunk);
+            dust.transform.position = raycast.chunk.VoxelIndexToPosition(raycast.index) + hit.normal;
+            dust.transform.rotation = Camera.main.transform.rotation;
 
-            Destroy(prefab, 0.5f);
+            Destroy(dust, 0.5f);
 
 
 
@@ -349,18 +349,18 @@ public class CameraEventsSender : MonoBehaviour {
             if((Camera.main.transform.position.y - tempCamPos.y)>3.4f)
                 tempCamPos = new Vector3(tempCamPos.x, Camera.main.transform.position.y - 3.4f, tempCamPos.z);
 
-            VoxelInfo vv = Engine.PositionToVoxelInfo(tempCamPos);
+            VoxelInfo aheadVoxel = Engine.PositionToVoxelInfo(tempCamPos);
             Index vAdjacent;
 
-            if (vv != null && vv.GetVoxel() == 0)
+            if (aheadVoxel != null && aheadVoxel.GetVoxel() == 0)
             {
-                if (vv.FindAdjacent(out vAdjacent))
+                if (aheadVoxel.FindAdjacent(out vAdjacent))
                 {
                     {
                         bLookingAtVoxel = true;
                         isBuildingBridge = true;
-                        targetPos = Engine.VoxelInfoToPosition(vv);
-                        raycast = vv;
+                        targetPos = Engine.VoxelInfoToPosition(aheadVoxel);
+                        raycast = aheadVoxel;
                         raycast.adjacentIndex = raycast.index;
                     }
                 }
@@ -377,13 +377,13 @@ public class CameraEventsSender : MonoBehaviour {
                 {
                 float distance = 100;
 
-                Ray ray1;
-                ray1 = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2));
-                RaycastHit hit1;
+                Ray ray;
+                ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2));
+                RaycastHit hit;
 
-                if (Physics.Raycast(ray1, out hit1, distance, 1 << LayerMask.NameToLayer("Chunk")))
+                if (Physics.Raycast(ray, out hit, distance, 1 << LayerMask.NameToLayer("Chunk")))
                 {
-                    SelectedBlockInst.Instance.gameObject.transform.position = raycast.chunk.VoxelIndexToPosition(raycast.index) + hit1.normal;
+                    SelectedBlockInst.Instance.gameObject.transform.position = raycast.chunk.VoxelIndexToPosition(raycast.index) + hit.normal;
                 }
                 }
                 else
