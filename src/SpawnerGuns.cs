@@ -23,43 +23,43 @@ public class SpawnerGuns : MonoBehaviour
         // Spas 12.8%, down to Grenade about 5.2%.
         if(UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(Ak47GO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(Ak47GO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else if (UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(HatchetGO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(HatchetGO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else if (UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(SpasGO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(SpasGO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else if (UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(SniperGO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(SniperGO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else if (UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(MP5GO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(MP5GO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else if (UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(BerettaGO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(BerettaGO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else if (UnityEngine.Random.Range(0, 5) < 1)
         {
-            GameObject spawnedGO = (GameObject)Instantiate(GrenadeGO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(GrenadeGO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
         else
         {
             // M14 is the fallback after seven misses, 0.8^7 ≈ 21%.
-            GameObject spawnedGO = (GameObject)Instantiate(M14GO, this.transform.position, this.transform.rotation);
+            GameObject spawnedGO = Instantiate(M14GO, this.transform.position, this.transform.rotation);
             spawnedGO.AddComponent<FlyGun>();
         }
     }
