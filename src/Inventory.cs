@@ -480,101 +480,101 @@ public class Inventory : MonoBehaviour
             GameObject myItem = slot.GetComponent<Slot>().item;
             if (myItem == null)
             {
-                GameObject item2 = null;
+                GameObject newItem = null;
 
                 if(item == 01)
-                    item2 = Instantiate((GameObject) AllItems[01]);
+                    newItem = Instantiate((GameObject) AllItems[01]);
 
                 if(item == 06)
-                        item2 = Instantiate((GameObject) AllItems[06]);
+                        newItem = Instantiate((GameObject) AllItems[06]);
 
                 if(item == 11)
-                        item2 = Instantiate((GameObject) AllItems[11]);
+                        newItem = Instantiate((GameObject) AllItems[11]);
 
                 if(item == 16)
-                        item2 = Instantiate((GameObject) AllItems[16]);
+                        newItem = Instantiate((GameObject) AllItems[16]);
 
                 if(item == 21)
-                        item2 = Instantiate((GameObject) AllItems[21]);
+                        newItem = Instantiate((GameObject) AllItems[21]);
 
                 if(item == 23)
-                        item2 = Instantiate((GameObject) AllItems[23]);
+                        newItem = Instantiate((GameObject) AllItems[23]);
 
                 if(item == 28)
-                        item2 = Instantiate((GameObject) AllItems[28]);
+                        newItem = Instantiate((GameObject) AllItems[28]);
 
                 if(item == 33)
-                        item2 = Instantiate((GameObject) AllItems[33]);
+                        newItem = Instantiate((GameObject) AllItems[33]);
 
                 if(item == 38)
-                    item2 = Instantiate((GameObject) AllItems[38]);
+                    newItem = Instantiate((GameObject) AllItems[38]);
 
                 if(item == 39)
-                        item2 = Instantiate((GameObject) AllItems[39]);
+                        newItem = Instantiate((GameObject) AllItems[39]);
 
 
 
                 if(item == 113)
-                        item2 = Instantiate((GameObject) AllItems[113]);
+                        newItem = Instantiate((GameObject) AllItems[113]);
 
                 if(item == 114)
-                        item2 = Instantiate((GameObject) AllItems[114]);
+                        newItem = Instantiate((GameObject) AllItems[114]);
 
                 if(item == 115)
-                        item2 = Instantiate((GameObject) AllItems[115]);
+                        newItem = Instantiate((GameObject) AllItems[115]);
 
                 if(item == 116)
-                        item2 = Instantiate((GameObject) AllItems[116]);
+                        newItem = Instantiate((GameObject) AllItems[116]);
 
                 if(item == 117)
-                        item2 = Instantiate((GameObject) AllItems[117]);
+                        newItem = Instantiate((GameObject) AllItems[117]);
 
                 if(item == 118)
-                        item2 = Instantiate((GameObject) AllItems[118]);
+                        newItem = Instantiate((GameObject) AllItems[118]);
 
                 if(item == 119)
-                        item2 = Instantiate((GameObject) AllItems[119]);
+                        newItem = Instantiate((GameObject) AllItems[119]);
 
                 if(item == 120)
-                        item2 = Instantiate((GameObject) AllItems[120]);
+                        newItem = Instantiate((GameObject) AllItems[120]);
 
                 if(item == 121)
-                        item2 = Instantiate((GameObject) AllItems[121]);
+                        newItem = Instantiate((GameObject) AllItems[121]);
 
                 if(item == 122)
-                        item2 = Instantiate((GameObject) AllItems[122]);
+                        newItem = Instantiate((GameObject) AllItems[122]);
 
                 if(item == 123)
-                        item2 = Instantiate((GameObject) AllItems[123]);
+                        newItem = Instantiate((GameObject) AllItems[123]);
 
                 if(item == 124)
-                        item2 = Instantiate((GameObject) AllItems[124]);
+                        newItem = Instantiate((GameObject) AllItems[124]);
 
                 if(item == 125)
-                        item2 = Instantiate((GameObject) AllItems[125]);
+                        newItem = Instantiate((GameObject) AllItems[125]);
 
                 if(item == 126)
-                        item2 = Instantiate((GameObject) AllItems[126]);
+                        newItem = Instantiate((GameObject) AllItems[126]);
 
                 if(item == 127)
-                        item2 = Instantiate((GameObject) AllItems[127]);
+                        newItem = Instantiate((GameObject) AllItems[127]);
 
                 if(item == 128)
-						item2 = Instantiate((GameObject) AllItems[128]);
+						newItem = Instantiate((GameObject) AllItems[128]);
 
                 if(item == 129)
-						item2 = Instantiate((GameObject) AllItems[129]);
+						newItem = Instantiate((GameObject) AllItems[129]);
 
                 if(item == 130)
-						item2 = Instantiate((GameObject) AllItems[130]);
+						newItem = Instantiate((GameObject) AllItems[130]);
 
                 if(item == 131)
-						item2 = Instantiate((GameObject) AllItems[131]);
+						newItem = Instantiate((GameObject) AllItems[131]);
                 
-                if(item2 != null)
+                if(newItem != null)
                 {
-                    item2.transform.SetParent(slot.gameObject.transform);
-                    item2.transform.localScale = new Vector3(1,1,1);
+                    newItem.transform.SetParent(slot.gameObject.transform);
+                    newItem.transform.localScale = new Vector3(1,1,1);
 
                     slot.GetComponent<Slot>().item.gameObject.GetComponent<Item>().QuantityOfItem += Quantity; 
                     slot.GetComponent<Slot>().item.gameObject.GetComponent<Item>().UpdateQuantityOfItem();
@@ -676,9 +676,9 @@ public class Inventory : MonoBehaviour
     {
         if(Network.isClient)
         {
-            GameObject temp = GameObject.FindGameObjectWithTag("Lobby");
-            if(temp)
-                ID = temp.GetComponent<Lobby>().ID;
+            GameObject lobby = GameObject.FindGameObjectWithTag("Lobby");
+            if(lobby)
+                ID = lobby.GetComponent<Lobby>().ID;
 
             GameObject.FindGameObjectWithTag("Network").GetComponent<BlokyClient>().SaveInventoryToServer(NumItem, QuantityOfItems, Life, Hungry, PlayerPositionX, PlayerPositionY, PlayerPositionZ, GoldCoins, ID);
         }
@@ -687,7 +687,7 @@ public class Inventory : MonoBehaviour
             Debug.Log("Save game Local");
             // Local save writes position 0, 40, 0, 1000 gold and an empty ID, not the current
             // fields.
-            SaveGameOnServer("Bloky", NumItem, QuantityOfItems, Life, Hungry, 0, (float) 40, 0, 1000, string.Empty);
+            SaveGameOnServer("Bloky", NumItem, QuantityOfItems, Life, Hungry, 0, 40, 0, 1000, string.Empty);
         }
     }
     /// <summary>
@@ -724,25 +724,25 @@ public class Inventory : MonoBehaviour
 
         // Tops block stock up to 30, e.g. 12 held adds 18. The lobby "Contra" uses id 28 and
         // clears 33; every other lobby does the reverse.
-        if(GetQantityItems (MyLobby && MyLobby.GetComponent<Lobby>().ID == "Contra" ? (ushort)28 : (ushort)33) <= 30)
+        if(GetQantityItems (MyLobby && MyLobby.GetComponent<Lobby>().ID == "Contra" ? (ushort)ItemNames.Block : (ushort)ItemNames.FireBox) <= 30)
         {
             if(MyLobby && MyLobby.GetComponent<Lobby>().ID == "Contra")
             {
-                if(GetQantityItems (33) > 0)
-					ReduceInventoryItem (33, GetQantityItems (33));
+                if(GetQantityItems ((ushort)ItemNames.FireBox) > 0)
+					ReduceInventoryItem ((ushort)ItemNames.FireBox, GetQantityItems ((ushort)ItemNames.FireBox));
 
-				ushort tempCount = (ushort)(30 - GetQantityItems (28));
+				ushort tempCount = (ushort)(30 - GetQantityItems ((ushort)ItemNames.Block));
 
-                AddInventoryItem (28, tempCount);
+                AddInventoryItem ((ushort)ItemNames.Block, tempCount);
             }
             else
             {
-                if(GetQantityItems (28) > 0)
-					ReduceInventoryItem (28, GetQantityItems (28));
+                if(GetQantityItems ((ushort)ItemNames.Block) > 0)
+					ReduceInventoryItem ((ushort)ItemNames.Block, GetQantityItems ((ushort)ItemNames.Block));
 
-				ushort tempCount = (ushort)(30 - GetQantityItems (33));
+				ushort tempCount = (ushort)(30 - GetQantityItems ((ushort)ItemNames.FireBox));
 
-                AddInventoryItem (33, tempCount);
+                AddInventoryItem ((ushort)ItemNames.FireBox, tempCount);
             }
         }
 
@@ -866,8 +866,6 @@ public class Inventory : MonoBehaviour
         if(!Directory.Exists(Application.persistentDataPath + "/Users/"))
             Directory.CreateDirectory(Application.persistentDataPath + "/Users/");
 
-        bool ret = false;
-
         Hashtable data_table = new Hashtable();
         data_table.Clear();
         data_table.Add("Life", Life);
@@ -882,9 +880,7 @@ public class Inventory : MonoBehaviour
 
         BinarySaver.Save(data_table, Application.persistentDataPath + "/Users/" + username);
 
-        ret = true;
-
-        return ret;
+        return true;
     }
     /// <summary>
     /// Every out value starts at its default: 100 life, hunger and gold, position 0, 40, 0. A
@@ -894,8 +890,6 @@ public class Inventory : MonoBehaviour
     /// </summary>
     public bool LoadGameOnServer(string username, out List<ushort> NumItem, out List<ushort> QuantityOfItems, out float Life, out float Hungry, out float PlayerPosX, out float PlayerPosY, out float PlayerPosZ, out int GoldCoins, out string ID)
     {
-        bool ret = false;
-
         NumItem = new List<ushort>();
         QuantityOfItems = new List<ushort>();
         Life = 100;
@@ -932,8 +926,7 @@ public class Inventory : MonoBehaviour
             if (data_table.ContainsKey("Bytes2"))
                 QuantityOfItems = GetList((byte[])data_table["Bytes2"]);
         }
-        ret=  true;
-    return ret;
+    return true;
     }
 
     /// <summary>
@@ -977,12 +970,12 @@ public class Inventory : MonoBehaviour
     /// <summary>
     /// BinaryFormatter bytes for a ushort list, read back by GetList.
     /// </summary>
-    public static byte[] GetBytes(List<ushort> str)
+    public static byte[] GetBytes(List<ushort> list)
     {
         BinaryFormatter bf = new BinaryFormatter();
         MemoryStream ms = new MemoryStream();
 
-        bf.Serialize(ms, str);
+        bf.Serialize(ms, list);
 
         return ms.ToArray();
     }
