@@ -74,9 +74,9 @@ public class NewInventory : MonoBehaviour
 					
 					foreach(Transform child in slots)
 					{
-						GameObject item1;
-						item1 = child.GetComponent<Slot>().item;
-						if(item1 != null && item1.GetComponent<Item>().NumberItem == item)
+						GameObject slotItem;
+						slotItem = child.GetComponent<Slot>().item;
+						if(slotItem != null && slotItem.GetComponent<Item>().NumberItem == item)
 						{
 							child.GetComponent<Slot>().item.gameObject.GetComponent<Item>().QuantityOfItem += Quantity;
 							child.GetComponent<Slot>().item.gameObject.GetComponent<Item>().UpdateQuantityOfItem();
@@ -112,9 +112,9 @@ public class NewInventory : MonoBehaviour
 	{
 		foreach(Transform child in slots)
 		{
-			GameObject item1;
-			item1 = child.GetComponent<Slot>().item;
-			if(item1 == null)
+			GameObject slotItem;
+			slotItem = child.GetComponent<Slot>().item;
+			if(slotItem == null)
 			{
 				GameObject NewItem = null;
 				if(item == 1)
@@ -372,9 +372,9 @@ public class NewInventory : MonoBehaviour
 						
 						foreach(Transform child in slots)
 						{
-							GameObject item1;
-							item1 = child.GetComponent<Slot>().item;
-							if(item1 != null && item1.GetComponent<Item>().NumberItem == item)
+							GameObject slotItem;
+							slotItem = child.GetComponent<Slot>().item;
+							if(slotItem != null && slotItem.GetComponent<Item>().NumberItem == item)
 							{
 								child.GetComponent<Slot>().item.gameObject.GetComponent<Item>().QuantityOfItem -= Quantity;
 								child.GetComponent<Slot>().item.gameObject.GetComponent<Item>().UpdateQuantityOfItem();
@@ -391,9 +391,9 @@ public class NewInventory : MonoBehaviour
 							SelectedItem = 0;
 							foreach(Transform child in slots)
 							{
-								GameObject item1;
-								item1 = child.GetComponent<Slot>().item;
-								if(item1 != null && item1.GetComponent<Item>().NumberItem == item)
+								GameObject slotItem;
+								slotItem = child.GetComponent<Slot>().item;
+								if(slotItem != null && slotItem.GetComponent<Item>().NumberItem == item)
 								{
 									Destroy(child.GetComponent<Slot>().item.gameObject);
 								}						
@@ -435,13 +435,13 @@ public class NewInventory : MonoBehaviour
 	/// </summary>
 	public void RemoveNotNeedInvItems()
 	{
-		if(GetQantityItems(28) > 0)
+		if(GetQantityItems((ushort)ItemNames.Block) > 0)
 		{
-			ReduceInventoryItem(28, GetQantityItems(28));
+			ReduceInventoryItem((ushort)ItemNames.Block, GetQantityItems((ushort)ItemNames.Block));
 		}
-		if(GetQantityItems(33) > 0)
+		if(GetQantityItems((ushort)ItemNames.FireBox) > 0)
 		{
-			ReduceInventoryItem(33, GetQantityItems(33));
+			ReduceInventoryItem((ushort)ItemNames.FireBox, GetQantityItems((ushort)ItemNames.FireBox));
 		}
 		DeleteMainGunsFromInventory();
 		DeleteSecondaryGunsFromInventory();
@@ -462,14 +462,14 @@ public class NewInventory : MonoBehaviour
 				if(GameInfo.GameMode != "Infection")
 				{
 					// Outside zombie modes the block count is added on every call, not topped up.
-					AddInventoryItem(28, (ushort)30);
+					AddInventoryItem((ushort)ItemNames.Block, 30);
 				}else
 				{
-					AddInventoryItem(28, (ushort)10);
+					AddInventoryItem((ushort)ItemNames.Block, 10);
 				}
 			}else
 			{
-				AddInventoryItem(33, (ushort)30);
+				AddInventoryItem((ushort)ItemNames.FireBox, 30);
 			}
 			
 			//for Zombie modes
@@ -479,16 +479,16 @@ public class NewInventory : MonoBehaviour
 			{
 				if(GameInfo.PlayerID == "Contra")
 				{
-					int FullQuantity = GetQantityItems(28);
+					int HeldQuantity = GetQantityItems((ushort)ItemNames.Block);
 					// Tops up to a fixed total rather than adding a fixed amount. Holding 6 in
 					// Invasion as Contra adds 15 - 6 = 9.
-					ushort FullPack = (ushort)(15 - (short)FullQuantity);
-					AddInventoryItem(28, FullPack);
+					ushort FullPack = (ushort)(15 - (short)HeldQuantity);
+					AddInventoryItem((ushort)ItemNames.Block, FullPack);
 				}else
 				{
-					int FullQuantity = GetQantityItems(33);
-					ushort FullPack = (ushort)(45 - (short)FullQuantity);
-					AddInventoryItem(33, FullPack);
+					int HeldQuantity = GetQantityItems((ushort)ItemNames.FireBox);
+					ushort FullPack = (ushort)(45 - (short)HeldQuantity);
+					AddInventoryItem((ushort)ItemNames.FireBox, FullPack);
 					
 					if(GetQantityItems(136) <= 0)
 					{
@@ -503,14 +503,14 @@ public class NewInventory : MonoBehaviour
 			{
 				if(GameInfo.PlayerID == "Contra")
 				{
-					int FullQuantity = GetQantityItems(28);
-					ushort FullPack = (ushort)(10 - (short)FullQuantity);
-					AddInventoryItem(28, FullPack);
+					int HeldQuantity = GetQantityItems((ushort)ItemNames.Block);
+					ushort FullPack = (ushort)(10 - (short)HeldQuantity);
+					AddInventoryItem((ushort)ItemNames.Block, FullPack);
 				}else
 				{
-					int FullQuantity = GetQantityItems(33);
-					ushort FullPack = (ushort)(30 - (short)FullQuantity);
-					AddInventoryItem(33, FullPack);
+					int HeldQuantity = GetQantityItems((ushort)ItemNames.FireBox);
+					ushort FullPack = (ushort)(30 - (short)HeldQuantity);
+					AddInventoryItem((ushort)ItemNames.FireBox, FullPack);
 					
 					if(GetQantityItems(136) <= 0)
 					{
@@ -807,7 +807,7 @@ public class NewInventory : MonoBehaviour
 		// 28 or 33.
 		if(!PlayerAnim.Instance.EmptyHandGO.activeSelf)
 		{
-			if(Instance.GetQantityItems(33) > 0 || Instance.GetQantityItems(28) > 0)
+			if(Instance.GetQantityItems((ushort)ItemNames.FireBox) > 0 || Instance.GetQantityItems((ushort)ItemNames.Block) > 0)
 			{
 				if(GameInfo.GameMode == "Builder" && Brush.Instance)
 				{
