@@ -26,8 +26,8 @@ public class DragHandler : MonoBehaviour
 			model.SetActive(true);
 			hand.UpdateClip();
 		}
-		else if (item == 28 || item == 33)
-			NewInventory.Instance.ChangeItem(item == 28 ? "BlueBriks" : "RedBriks");
+		else if (item == (ushort)ItemNames.Block || item == (ushort)ItemNames.FireBox)
+			NewInventory.Instance.ChangeItem(item == (ushort)ItemNames.Block ? "BlueBriks" : "RedBriks");
 	}
 
 	public void ClearAllSelectedColors()
